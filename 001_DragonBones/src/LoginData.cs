@@ -1,0 +1,4 @@
+public class LoginData
+{
+    public bool IsLogin;
+}

@@ -1,0 +1,6 @@
+public enum ShareTextType
+{
+	None,
+	ShareTarget,
+	ShareScore
+}

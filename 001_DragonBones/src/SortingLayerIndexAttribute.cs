@@ -1,0 +1,8 @@
+using UnityEngine;
+/// <summary>
+/// 自定义Attribute
+/// </summary>
+public class SortingLayerIndexAttribute : PropertyAttribute
+{
+
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using ZJFramework;
+using UnityEngine.UI;
+using ZJFrameWork;
+using DG.Tweening;
+
+public class UIGuide : ViewBase {
+
+
+    public UIGuide()
+    {
+        
+    }
+    
+}

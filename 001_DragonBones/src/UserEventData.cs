@@ -1,0 +1,6 @@
+using JsonFx.Serialization;
+using UnityEngine;
+
+public class UserEventData : IEventData {
+  public ZJUserInfo data;
+}
