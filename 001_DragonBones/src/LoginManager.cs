@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using JsonFx.Serialization;
 using ZJFramework;
+using SmsService;
 
 
 public class LoginManager {
@@ -26,9 +27,47 @@ public class LoginManager {
   #region API Access
 
   public void GetTextCode(string phone, string zone = "86") {
+    string error;
+    CommonEventData cData = new CommonEventData();
+    if (SmsClient.SendCode(phone, zone, out error)) {
+      cData.stringValue = "false";
+      EventManager.Instance.TriggerEvent(EventName.LoginGetCode, cData);
+    } else {
+      cData.stringValue = error;
+      EventManager.Instance.TriggerEvent(EventName.LoginError, cData);
+    }
   }
 
   public void CommitCode(string code, string phone, string zone = "86") {
+    string error;
+    CommonEventData cData = new CommonEventData();
+    if (!SmsClient.CheckCode(phone, zone, code, out error)) {
+      cData.stringValue = error;
+      EventManager.Instance.TriggerEvent(EventName.LoginError, cData);
+      return;
+    }
+
+    if (isBinding && CurUser != null) {
+      foreach (ZJUserInfo user in ListUser) {
+        if (user.device == CurUser.device && !user.isPhone) {
+          user.phone = phone;
+        }
+      }
+      CurUser.phone = phone;
+      SaveAllUser();
+    } else {
+      ZJUserInfo data = ListUser.Find(user => user.phone == phone);
+      if (data == null) {
+        data = new ZJUserInfo();
+        data.phone = phone;
+        data.device = SystemInfo.deviceUniqueIdentifier;
+        AddUser(data);
+      }
+      CurUser = data;
+    }
+
+    cData.stringValue = phone;
+    EventManager.Instance.TriggerEvent(EventName.LoginCommitCode, cData);
   }
 
   public void GetVoiceCode(string phone, string zone = "86") {

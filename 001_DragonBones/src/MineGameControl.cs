@@ -981,6 +981,14 @@ public class MineGameControl : MonoBehaviour
     }
     public void AddDefeatCount()
     {
+        if (GlobalData.DefeatedCountDic.ContainsKey(GlobalData.nowLevel))
+        {
+            GlobalData.DefeatedCountDic[GlobalData.nowLevel]++;
+        }
+        else
+        {
+            GlobalData.DefeatedCountDic[GlobalData.nowLevel] = 1;
+        }
     }
     public void UtilShowShareImg(string level, GameObject center, ShareTextType type, int ice, int fire, bool shareGame)
     {

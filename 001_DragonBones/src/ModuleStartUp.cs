@@ -24,7 +24,8 @@ public class ModuleStartUp
         { UIName.UIPassAllLevelPanel, new UIData(UIName.UIPassAllLevelPanel,string.Empty,"GAME")},
         { UIName.UIUnlockLevelPanel, new UIData(UIName.UIUnlockLevelPanel,string.Empty,"GAME")},
         { UIName.StartRewardsPanel, new UIData(UIName.StartRewardsPanel,string.Empty,"GAME")},
-        { UIName.UITipsPanel, new UIData(UIName.UITipsPanel,string.Empty,"GAME")}
+        { UIName.UITipsPanel, new UIData(UIName.UITipsPanel,string.Empty,"GAME")},
+        { UIName.TopleftHead, new UIData(UIName.TopleftHead,string.Empty,"SDK")}
     };
 
     //创建窗体时候的方法
@@ -74,6 +75,9 @@ public class ModuleStartUp
                 break;
             case UIName.UITipsPanel:
                 viewBase = new UITipsPanel();
+                break;
+            case UIName.TopleftHead:
+                viewBase = new TopleftHeadView();
                 break;
         }
         return viewBase;

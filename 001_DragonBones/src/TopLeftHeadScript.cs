@@ -110,6 +110,11 @@ public class TopLeftHeadScript : MonoBehaviour {
   }
 
   private void OnHead() {
+    if (LoginManager.Instance.CurUser != null) {
+      SetLoginMode(SUBVIEW_HASLOGIN);
+    } else {
+      SetLoginMode(SUBVIEW_LOGIN);
+    }
   }
 
   private void PlayWelcome() {
@@ -231,7 +236,7 @@ public class TopLeftHeadScript : MonoBehaviour {
     var data = edata as CommonEventData;
     DebugUtil.Log("OnLoginError " + data.stringValue);
     goLoading.SetActive(false);
-    Util.ShowFloatMsg(data.stringValue);
+    PGSdk.ShowFloatMsg(data.stringValue);
   }
 
   private void OnQuickLoginSuccess(IEventData edata) {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using JsonFx.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
-using AlvoZo;
+using ZJFramework;
 
 public class UIBuyPanel : ViewBase
 {
@@ -97,8 +97,8 @@ public class UIBuyPanel : ViewBase
             MineGameControl.Instance.BtnClickAnim(backBtnImg.gameObject, BackClick);//更新工具栏上的体力显示
             CheckUpdatePower();
         });
-        VelnoVia.sdkInstance.AddPaySuccessHandler(BuyGoldHandler);
-        VelnoVia.sdkInstance.GetCurrencyFromId = GetCurrencyFromId;
+        PGSdk.sdkInstance.AddPaySuccessHandler(BuyGoldHandler);
+        PGSdk.sdkInstance.GetCurrencyFromId = GetCurrencyFromId;
         if (!MineGameControl.Instance.TodayIsLogin()) {
 
             ChangeDay();
@@ -407,7 +407,7 @@ public class UIBuyPanel : ViewBase
         }
         SaveLoginListData();
         
-        if (VelnoVia.IsAdLoaded(VelnoViaAdsType.Video))
+        if (PGSdk.IsAdLoaded(PGSdkAdsType.Video))
         {
             var _ui = UIManager.Instance.OpenView("UITipsPanel") as UITipsPanel;
             GlobalData.CanGetGoldCount = CalculateGetGold()*GlobalData.LoginWatchADGold;
@@ -838,7 +838,7 @@ public class UIBuyPanel : ViewBase
             adCount = GlobalData.WatchAdDic[MineGameControl.Instance.WatchAdDate()];
         }
         if (adCount >= GlobalData.WatchADInfoDic.Count) return;//当前广告观看次数小于总观看次数才可显示购买条目
-        if (!VelnoVia.IsAdLoaded(VelnoViaAdsType.Video)) {
+        if (!PGSdk.IsAdLoaded(PGSdkAdsType.Video)) {
             return;
         }//视频广告无资源就不显示购买条目
         WatchAdObj = ResManager.Instance.LoadPrefab("BuyGoldItem");
@@ -864,7 +864,7 @@ public class UIBuyPanel : ViewBase
         btn.onClick.AddListener(() => {
             if (!MineGameControl.Instance.Showing)
             {
-                MineGameControl.Instance.AfterWatchAd(VelnoViaAdsType.Video,() =>
+                MineGameControl.Instance.AfterWatchAd(PGSdkAdsType.Video,() =>
                 {
                     if (GlobalData.WatchAdDic.ContainsKey(MineGameControl.Instance.WatchAdDate()))
                     {
@@ -891,7 +891,7 @@ public class UIBuyPanel : ViewBase
     /// </summary>
     private void ShareGetGold() {
         //一天只能一次的判断
-        if (DateTime.Now.ToString("yy-MM-dd") != AlvoZo.StorageUtil.GetString("Today"))
+        if (DateTime.Now.ToString("yy-MM-dd") != ZJFramework.StorageUtil.GetString("Today"))
         {
             if (ShareObj == null) {
                 ShareObj = ResManager.Instance.LoadPrefab("BuyGoldItem");
@@ -919,8 +919,8 @@ public class UIBuyPanel : ViewBase
                     if (!MineGameControl.Instance.Showing)
                     {
                         MineGameControl.Instance.Showing = true;
-                        VelnoVia.AddShareSuccessHandler(a => { MineGameControl.Instance.ShareCallBack(); });//分享完成方法
-                        MineGameControl.Instance.UtilShowShareImg("", null);
+                        PGSdk.AddShareSuccessHandler(a => { MineGameControl.Instance.ShareCallBack(); });//分享完成方法
+                        MineGameControl.Instance.UtilShowShareImg("", null, ShareTextType.None, 0, 0, true);
 
                         DelayEventManager.Instance.DoSomeThing(1.0f, () =>
                         {
@@ -941,7 +941,7 @@ public class UIBuyPanel : ViewBase
     public void ShareToGetPower() {
         if (GlobalData.GetPower == 0) {
             GlobalData.GetPower = 50;
-            AlvoZo.StorageUtil.SetString("Today", DateTime.Now.ToString("yy-MM-dd"));
+            ZJFramework.StorageUtil.SetString("Today", DateTime.Now.ToString("yy-MM-dd"));
             GetFreePower(shareBtn.gameObject, () =>
             {
                 UIManager.Instance.CloseView("BuyPanel");
@@ -954,7 +954,7 @@ public class UIBuyPanel : ViewBase
     /// 给个好评领金币
     /// </summary>
     public void GoodToGetGold() {
-        if (StorageUtil.GetInt("PointLike") == 0 && VelnoVia.sdkInstance.gameConfig.isEvaluateButton)
+        if (StorageUtil.GetInt("PointLike") == 0 && PGSdk.sdkInstance.gameConfig.isEvaluateButton)
         {
             if (GoodObj == null) {
                 GoodObj = ResManager.Instance.LoadPrefab("BuyGoldItem");
@@ -978,7 +978,7 @@ public class UIBuyPanel : ViewBase
                 likeBtn.onClick.AddListener(() => {
                     if (StorageUtil.GetInt("PointLike") == 0) {
                         StorageUtil.SetInt("PointLike", 1);
-                        VelnoVia.OpenEvaluateUrl();
+                        PGSdk.OpenEvaluateUrl();
                         //好评后延时发放，防止玩家马上关闭应用
                         DelayEventManager.Instance.DoSomeThing(1.0f, () => {
                             MineGameControl.Instance.OtherAnim("GoldImg", likeBtn.gameObject, MineGameControl.Instance.GoldImg.transform.position,
@@ -1016,7 +1016,7 @@ public class UIBuyPanel : ViewBase
         MineGameControl.Instance.ScrollToLeft = true;//用来滑动容器
         likeBtn.transform.Find("Logo").gameObject.SetActive(false);
         RestoreItem.transform.Find("Red").gameObject.SetActive(false);
-        likeBtn.onClick.AddListener(VelnoVia.RestorePatment);//添加购买按钮方法
+        likeBtn.onClick.AddListener(PGSdk.RestorePatment);//添加购买按钮方法
     }
     //免费领取金币
     public void GetFreePower(GameObject btn, Action todo) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Fix;
 using UnityEngine.UI;
 using DG.Tweening;
 using ZJFramework;

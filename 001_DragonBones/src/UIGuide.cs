@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZJFramework;
 using UnityEngine.UI;
-using ZJFrameWork;
 using DG.Tweening;
 
 public class UIGuide : ViewBase {

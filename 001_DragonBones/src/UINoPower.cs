@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ZJFrameWork;
 using ZJFramework;
 using DG.Tweening;
-using Fix;
 
 public class UINoPower : ViewBase {
 

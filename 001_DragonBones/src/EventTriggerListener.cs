@@ -1,0 +1,39 @@
+/*
+ * Pointer listener that Get adds to an object on first use. Its onClick, onEnter and onExit
+ * delegates get the object when the pointer clicks, enters or leaves it.
+ */
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class EventTriggerListener : EventTrigger
+{
+    public delegate void VoidDelegate(GameObject go);
+    public VoidDelegate onClick;
+    public VoidDelegate onEnter;
+    public VoidDelegate onExit;
+
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public override void OnPointerClick(PointerEventData eventData)
+    {
+        if (onClick != null) onClick(gameObject);
+    }
+
+    public override void OnPointerEnter(PointerEventData eventData)
+    {
+        if (onEnter != null) onEnter(gameObject);
+    }
+
+    public override void OnPointerExit(PointerEventData eventData)
+    {
+        if (onExit != null) onExit(gameObject);
+    }
+}
