@@ -57,7 +57,7 @@ static class Program
         if (new[] { "tap", "hold", "release", "drag", "type" }.Contains(command))
         {
             string path = command == "tap" || command == "hold" || command == "release" ? string.Join(" ", args.Skip(1)) : args.ElementAtOrDefault(1);
-            target = path == null ? null : GameObject.Find(path);
+            target = path == null ? null : Resolve(path);
             if (target == null)
             {
                 Console.WriteLine("no active object " + path);
@@ -78,6 +78,22 @@ static class Program
             case "screen": PrintScreen(); break;
             default: Console.WriteLine("unknown command " + command); break;
         }
+    }
+
+    /// <summary>As GameObject.Find; in an absolute path, a segment Name#N takes the Nth child of that name.</summary>
+    static GameObject Resolve(string path)
+    {
+        if (!path.StartsWith("/") || !path.Contains("#")) return GameObject.Find(path);
+        string[] parts = path.Split('/');
+        Transform t = GameObject.Find("/" + parts[1])?.transform;
+        foreach (string part in parts.Skip(2))
+        {
+            if (t == null) break;
+            string[] nameIndex = part.Split('#');
+            int n = nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 1;
+            t = t.Cast<Transform>().Where(c => c.gameObject.name == nameIndex[0]).ElementAtOrDefault(n - 1);
+        }
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
     }
 
     static void PrintScreen()

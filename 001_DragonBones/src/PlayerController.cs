@@ -12,6 +12,7 @@ public class PlayerController : MonoBehaviour
 {
     public float speed = 5f;
     public float jumpSpeed = 9f;
+    public float gravity = 1f;
     /// <summary>
     /// The child holding the hero's armature.
     /// </summary>
@@ -20,16 +21,13 @@ public class PlayerController : MonoBehaviour
     public bool PassLevel;
     public Vector3 PlayerLastPos;
 
-    private Rigidbody2D body;
-    private float gravity;
     private int horizontal;
     private bool grounded;
     private bool touchingGround;
 
-    void Awake()
+    private Rigidbody2D body
     {
-        body = GetComponent<Rigidbody2D>();
-        gravity = body.gravityScale;
+        get { return GetComponent<Rigidbody2D>(); }
     }
 
     void FixedUpdate()
