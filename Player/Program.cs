@@ -8,7 +8,7 @@ using System.Linq;
 using StubHost;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static void Main()
     {
@@ -24,7 +24,7 @@ static class Program
         if (!Host.QuitRequested) Host.Quit();
     }
 
-    static void BuildScene()
+    public static void BuildScene()
     {
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();

@@ -7,7 +7,7 @@ public class TableTests
     [Fact]
     public void TableDataKeysRowsByFirstCellAndFindsRowsByColumns()
     {
-        Support.LoadBundles();
+        Support.Boot();
         var table = new TableData();
         table.Load("TestTable");
 
@@ -37,7 +37,7 @@ public class SaveTests
 {
     static void Setup(int level, int stars)
     {
-        if (MineGameControl.Instance == null) new UnityEngine.GameObject("GAME").AddComponent<MineGameControl>();
+        Support.Boot();
         GlobalData.PassGoldList = new List<int> { 1, 2, 5 };
         GlobalData.PassPowerList = new List<int> { 0, 1, 3 };
         GlobalData.nowLevel = level;
@@ -96,12 +96,20 @@ public class FrameworkTests
         Assert.Equal("shop", data.prefabName);
         Assert.Equal(UILayer.GAME, data.layerName);
 
-        UIData.createViewDelegate = null;
-        Assert.Null(data.CreateView());
-        string asked = null;
-        UIData.createViewDelegate = name => { asked = name; return new ViewBase(); };
-        Assert.NotNull(data.CreateView());
-        Assert.Equal("shop", asked);
+        var gameDelegate = UIData.createViewDelegate;
+        try
+        {
+            UIData.createViewDelegate = null;
+            Assert.Null(data.CreateView());
+            string asked = null;
+            UIData.createViewDelegate = name => { asked = name; return new ViewBase(); };
+            Assert.NotNull(data.CreateView());
+            Assert.Equal("shop", asked);
+        }
+        finally
+        {
+            UIData.createViewDelegate = gameDelegate;
+        }
     }
 
     [Fact]

@@ -1,5 +1,5 @@
-// Test support: a fresh PERSISTENT_DATA_PATH for the in-process rule tests, the asset bundles
-// loaded through ResManager, and runs of the start program as its own process.
+// Test support: the game booted in this process as the start program boots it, for the rule tests
+// and callers, with a fresh PERSISTENT_DATA_PATH; and runs of the start program as its own process.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -11,7 +11,12 @@ using Xunit;
 
 static class Support
 {
-    static bool bundlesLoaded;
+    public const string Start = "tap /UI/GAME/StartBg/BgImg/StartBtn\nwait 1\n";
+    /// <summary>A first run: level 1 is finished with the Delete key and the player goes back to the menu.</summary>
+    public const string FirstLevelPassed = Start + "key Delete\nwait 1\ntap /UI/GAME/UIPass/PassPanel/BackMain\nwait 1\n";
+    public const string LevelItem = "/UI/GAME/UISelectLevel/ScrollView/Viewport/Content/LevelPage(Clone)#{0}/LevelItem(Clone)#{1}";
+
+    static bool booted;
 
     static Support()
     {
@@ -20,15 +25,32 @@ static class Support
 
     public static string NewDataPath() => Directory.CreateTempSubdirectory("game-test").FullName;
 
-    /// <summary>Opens the bundles as StartUp does, so tables and prefabs can be read.</summary>
-    public static void LoadBundles()
+    /// <summary>Boots the game once in this process, as the start program does.</summary>
+    public static void Boot()
     {
-        if (bundlesLoaded) return;
-        new GameObject("StartUp");
-        ResManager.Instance.StartCoroutine(ResManager.Instance.Init());
-        for (int i = 0; i < 20; i++) Host.Frame();
-        bundlesLoaded = true;
+        if (booted) return;
+        Program.BuildScene();
+        Host.RunSeconds(1);
+        booted = true;
     }
+
+    public static void Tap(string path)
+    {
+        Host.Tap(GameObject.Find(path));
+        Host.RunSeconds(2);
+    }
+
+    /// <summary>The last screen the start program printed.</summary>
+    public static string LastScreen(string output)
+    {
+        int start = output.LastIndexOf("--- screen");
+        Assert.True(start >= 0, "no screen printed:\n" + output);
+        return output.Substring(start, output.IndexOf("\n---\n", start) - start);
+    }
+
+    /// <summary>Keeps a saved value before the program starts, as PlayerPrefs files hold it.</summary>
+    public static void Prefs(string dataPath, params string[] lines) =>
+        File.AppendAllLines(Path.Combine(dataPath, "playerprefs.txt"), lines);
 
     /// <summary>Runs the start program on a command script in the given data folder and gives what it printed.</summary>
     public static string Play(string script, string dataPath = null)
