@@ -84,6 +84,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
         grounded = false;
+        touchingGround = false;
         body.velocity = new Vector2(body.velocity.x, jumpSpeed);
         Armature.animation.Play("ty", 1);
     }
