@@ -1,7 +1,8 @@
 /*
  * Unity entry component whose Start launches a coroutine that sets the language and a 60 fps
- * target, notifies the SDK, then initializes resources, audio, tables, events and modules in that
- * order. Each step is yielded, so the next one begins only after the previous one finishes.
+ * target, notifies the SDK, then initializes resources, audio, tables, events, saved users and
+ * modules in that order. Each step is yielded, so the next one begins only after the previous one
+ * finishes.
  */
 using System.Collections;
 using UnityEngine;
@@ -34,6 +35,7 @@ public class StartUp : MonoBehaviour
         yield return AudioManager.Instance.Init();
         yield return TableManager.Instance.Init();
         yield return EventManager.Instance.Init();
+        yield return LoginManager.Instance.Init();
         yield return ModuleStartUp.StartUp();
 
         Debug.Log("加载完成");

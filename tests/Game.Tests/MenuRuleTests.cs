@@ -1,23 +1,12 @@
 // The no-power panel from a caller (J9), and the rules the menu jobs rest on: power recovery, the
 // sign-in streak, the unlock cost, the star reward order and the unlocked-level rounding.
 using System;
-using System.IO;
 using UnityEngine.UI;
 using Xunit;
 using ZJFramework;
 
 public class MenuRuleTests
 {
-    static string Captured(Action act)
-    {
-        var writer = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(writer);
-        try { act(); }
-        finally { Console.SetOut(console); }
-        return writer.ToString();
-    }
-
     [Fact]
     public void J9_TheNoPowerPanelShowsAVideoAdForPowerAndGoesBack()
     {
@@ -27,7 +16,7 @@ public class MenuRuleTests
         var view = UIManager.Instance.OpenView("UINoPower");
         Assert.Equal("Out of power", view.FindGO("Tips").GetComponent<Text>().text);
 
-        string log = Captured(() => Support.Tap("/UI/GAME/UINoPower/GetBtn"));
+        string log = Support.Captured(() => Support.Tap("/UI/GAME/UINoPower/GetBtn"));
         Assert.Contains("Ad shown: YOUR_VIDEO_SCENE_ID", log);
         Assert.Null(UIManager.Instance.GetView("UINoPower"));
         Assert.False(MineGameControl.Instance.Showing);
@@ -63,7 +52,7 @@ public class MenuRuleTests
     static UIBuyPanel SignInPanel(int firstDayAgo, int lastDayAgo)
     {
         Support.Boot();
-        UIManager.Instance.DestroyView("BuyPanel");
+        Support.DestroyView("BuyPanel");
         GlobalData.TodayIsLogingDic.Clear();
         GlobalData.LoginList.Clear();
         int today = DateTime.Now.DayOfYear;

@@ -116,8 +116,7 @@ public class PlayRuleTests
         InitGame.Instance.DeadReset(InitGame.Instance.FireJb.gameObject);
         Frames(70);
         Assert.Equal("show", UIManager.Instance.GetView("PledgeStarPanel").ShowState);
-        MineGameControl.Instance.SetToolsFalse();
-        UIManager.Instance.DestroyView("PledgeStarPanel");
+        Support.DestroyView("PledgeStarPanel");
         MineGameControl.Instance.InitDefeatCount();
         Assert.Equal(0, GlobalData.DefeatedCountDic[5]);
     }

@@ -118,10 +118,10 @@ public class FrameworkTests
         EventManager.Instance.Init();
         var seen = new List<int>();
         EventManager.CommonEvent handler = d => seen.Add(((CommonEventData)d).intValue);
-        EventManager.Instance.AddEvent(EventName.LoginSubView, handler);
-        EventManager.Instance.TriggerEvent(EventName.LoginSubView, new CommonEventData { intValue = 3 });
-        EventManager.Instance.RemoveEvent(EventName.LoginSubView, handler);
-        EventManager.Instance.TriggerEvent(EventName.LoginSubView, new CommonEventData { intValue = 5 });
+        EventManager.Instance.AddEvent(EventName.CharacterContact, handler);
+        EventManager.Instance.TriggerEvent(EventName.CharacterContact, new CommonEventData { intValue = 3 });
+        EventManager.Instance.RemoveEvent(EventName.CharacterContact, handler);
+        EventManager.Instance.TriggerEvent(EventName.CharacterContact, new CommonEventData { intValue = 5 });
 
         Assert.Equal(new[] { 3 }, seen);
     }

@@ -40,6 +40,14 @@ static class Support
         Host.RunSeconds(2);
     }
 
+    /// <summary>Destroys a view, first taking the tool bar out of it as the game does.</summary>
+    public static void DestroyView(string name)
+    {
+        MineGameControl.Instance.SetToolsFalse();
+        UIManager.Instance.DestroyView(name);
+        Host.Frame();
+    }
+
     /// <summary>The last screen the start program printed.</summary>
     public static string LastScreen(string output)
     {
@@ -48,12 +56,23 @@ static class Support
         return output.Substring(start, output.IndexOf("\n---\n", start) - start);
     }
 
+    /// <summary>What the game logs while act runs.</summary>
+    public static string Captured(Action act)
+    {
+        var writer = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(writer);
+        try { act(); }
+        finally { Console.SetOut(console); }
+        return writer.ToString();
+    }
+
     /// <summary>Keeps a saved value before the program starts, as PlayerPrefs files hold it.</summary>
     public static void Prefs(string dataPath, params string[] lines) =>
         File.AppendAllLines(Path.Combine(dataPath, "playerprefs.txt"), lines);
 
     /// <summary>Runs the start program on a command script in the given data folder and gives what it printed.</summary>
-    public static string Play(string script, string dataPath = null)
+    public static string Play(string script, string dataPath = null, string channelId = null)
     {
         var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
         {
@@ -63,6 +82,7 @@ static class Support
         };
         info.Environment["PERSISTENT_DATA_PATH"] = dataPath ?? NewDataPath();
         info.Environment["LANG"] = "en_US.UTF-8";
+        if (channelId != null) info.Environment["GAME_CHANNEL_ID"] = channelId;
         using var process = Process.Start(info);
         var output = process.StandardOutput.ReadToEndAsync();
         process.StandardInput.Write(script);
