@@ -13,17 +13,13 @@ namespace DragonBones
     {
         internal GameObject owner;
         public string lastAnimationName { get; private set; }
-        public int playTimes { get; private set; }
 
         /// <summary>Plays a clip; playTimes 0 or below loops it.</summary>
         public void Play(string animationName = null, int playTimes = -1)
         {
             lastAnimationName = animationName;
-            this.playTimes = playTimes;
             Debug.Log("Armature " + (owner == null ? "" : owner.name) + " plays " + animationName + (playTimes > 0 ? " x" + playTimes : " (loop)"));
         }
-
-        public void Stop() => lastAnimationName = null;
     }
 
     public class UnityArmatureComponent : MonoBehaviour

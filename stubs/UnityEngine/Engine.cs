@@ -160,8 +160,6 @@ namespace UnityEngine
             return co;
         }
 
-        public static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(co => co.owner == owner);
-
         static void Step(Coroutine co)
         {
             while (co.stack.Count > 0)

@@ -29,7 +29,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
         public static void Destroy(Object obj) => Engine.Destroy(obj);
-        public static void Destroy(Object obj, float delay) => Engine.Destroy(obj);
         public static void DontDestroyOnLoad(Object obj) { }
     }
 
@@ -82,7 +81,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public static GameObject Find(string path)
         {
@@ -130,7 +128,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -200,11 +197,9 @@ namespace UnityEngine
             return t;
         }
 
-        List<Transform> Siblings => _parent != null ? _parent.children : null;
-        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? Engine.roots.IndexOf(gameObject);
         public void SetSiblingIndex(int index)
         {
-            var list = Siblings;
+            var list = _parent?.children;
             if (list == null) return;
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);

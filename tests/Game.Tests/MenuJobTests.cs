@@ -1,6 +1,5 @@
 // Jobs J1-J11: the start program as a player uses it, on a fresh data folder each.
 using System;
-using System.IO;
 using Xunit;
 using static Support;
 
@@ -45,7 +44,7 @@ public class MenuJobTests
 
         Assert.Contains("Title \"Chapter 2\"", LastScreen(output));
         Assert.Contains("\"CurrentLevelId\":\"2\",\"EnterLevelType\":\"InLevel\"", output);
-        Assert.Contains("f\tMinePower\t27", File.ReadAllText(Path.Combine(data, "playerprefs.txt")));
+        Assert.Contains("f\tMinePower\t27", Saved(data));
     }
 
     [Fact]
@@ -91,14 +90,13 @@ public class MenuJobTests
     [Fact]
     public void J7_SigningInWithAnAdReadyOffersMoreGoldAndGivingUpTakesTheDaysGold()
     {
-        string data = NewDataPath();
-        Play(FirstLevelPassed, data);
+        string data = Returning();
         string output = Play(Start + "wait 3\ntap /UI/GAME/BuyPanel/Login/LoginBtn\nwait 1\nscreen\ntap /UI/GAME/UITipsPanel/Btn/PassBtn\nwait 2\n", data);
 
         string screen = LastScreen(output);
         Assert.Contains("Title \"Want more gold?\"", screen);
         Assert.Contains("Text \"Claimed\"", screen);
-        string prefs = File.ReadAllText(Path.Combine(data, "playerprefs.txt"));
+        string prefs = Saved(data);
         Assert.Contains("f\tMineGold\t56", prefs);
         Assert.Contains("%3Atrue", prefs.Substring(prefs.IndexOf("LoginDataJs")));
     }
@@ -111,7 +109,7 @@ public class MenuJobTests
             + "tap /UI/GAME/StartRewardsPanel/Btn/PassBtn\nwait 2\n", data));
 
         Assert.Contains("TargetStars \"1\"", screen);
-        string prefs = File.ReadAllText(Path.Combine(data, "playerprefs.txt"));
+        string prefs = Saved(data);
         Assert.Contains("f\tMineGold\t61", prefs);
         Assert.Contains("f\tRewardsStars\t2", prefs);
     }

@@ -1,6 +1,5 @@
 // Jobs J12-J20: playing levels from the start program, as a returning player on level 3 (a plain
 // level) or level 2 (the mechanisms).
-using System.IO;
 using Xunit;
 using static Support;
 
@@ -12,16 +11,7 @@ public class PlayJobTests
     const string FireToTrap = "hold " + Control + "ButtonRight\nwait 4\nrelease " + Control + "ButtonRight\nwait 1.5\n";
     const string Pause = "tap " + Control + "ButtonStop\nwait 1\n";
 
-    static string Returning()
-    {
-        string data = NewDataPath();
-        Play(FirstLevelPassed, data);
-        return data;
-    }
-
     static string Level(int n) => Start + "tap /UI/GAME/BuyPanel/BackBtn\nwait 1\ntap " + string.Format(LevelItem, 1, n) + "\nwait 2\n";
-
-    static string Prefs(string data) => File.ReadAllText(Path.Combine(data, "playerprefs.txt"));
 
     [Fact]
     public void J12_ALevelLoadsWithItsHeroesControlsAndCountdown()
@@ -35,7 +25,7 @@ public class PlayJobTests
         Assert.Contains("ButtonStop", screen);
         Assert.Contains("hero PlayerFire(Clone) at (-6.00, 0.60", screen);
         Assert.Contains("hero PlayerWater(Clone) at (-8.00, 0.60", screen);
-        Assert.Contains("f\tMinePower\t27", Prefs(data));
+        Assert.Contains("f\tMinePower\t27", Saved(data));
     }
 
     [Fact]
@@ -80,7 +70,7 @@ public class PlayJobTests
         Assert.Contains("Armature Light(Clone) plays newAnimation", output);
         Assert.Contains("\"PassLevelStarCount\":\"3\"", output);
         Assert.Contains("PassText \"Level passed\"", LastScreen(output));
-        string prefs = Prefs(data);
+        string prefs = Saved(data);
         Assert.Contains("%7B%22level%22%3A3%2C%22star%22%3A3%7D", prefs);
         Assert.Contains("f\tMineGold\t60", prefs);
         Assert.Contains("f\tMinePower\t30", prefs);
@@ -95,7 +85,7 @@ public class PlayJobTests
 
         Assert.Contains("Ad shown: YOUR_VIDEO_SCENE_ID", output);
         Assert.Contains("\"EnterLevelLog\":{\"CurrentLevelId\":\"4\"", output);
-        Assert.Contains("f\tMineGold\t" + (51 + 1 + 2), Prefs(data));
+        Assert.Contains("f\tMineGold\t" + (51 + 1 + 2), Saved(data));
     }
 
     [Fact]
@@ -110,7 +100,7 @@ public class PlayJobTests
         Assert.Contains("\"EnterLevelLog\":{\"CurrentLevelId\":\"12\"", output);
         Assert.Contains("Title \"All levels passed\"", LastScreen(output));
         Assert.Contains("Fireworks(Clone)", LastScreen(output));
-        Assert.Contains("f\tPassAllLevel\t1", Prefs(data));
+        Assert.Contains("f\tPassAllLevel\t1", Saved(data));
     }
 
     [Fact]
@@ -126,7 +116,7 @@ public class PlayJobTests
         Assert.Contains("Title \"You died\"", output);
         Assert.Contains("hero PlayerFire(Clone) at (11.", output);
         Assert.Contains("FireText \"Game over\"", LastScreen(output));
-        Assert.Contains("f\tMinePower\t24", Prefs(data));
+        Assert.Contains("f\tMinePower\t24", Saved(data));
     }
 
     [Fact]
@@ -140,8 +130,8 @@ public class PlayJobTests
         Assert.Contains("Audio: stop bgm", output);
         Assert.Equal(2, output.Split("\"EnterLevelLog\":{\"CurrentLevelId\":\"3\"").Length - 1);
         Assert.Contains("UISelectLevel", LastScreen(output));
-        Assert.Contains("f\tMinePower\t24", Prefs(data));
-        Assert.Contains("i\tSTOREGE_VOL\t0", Prefs(data));
+        Assert.Contains("f\tMinePower\t24", Saved(data));
+        Assert.Contains("i\tSTOREGE_VOL\t0", Saved(data));
     }
 
     [Fact]
@@ -154,7 +144,7 @@ public class PlayJobTests
         Assert.Contains("Title \"Skip the level\"", output);
         Assert.Contains("PGSdk event: SkipLevelLog", output);
         Assert.Contains("TrapStar(Clone)\n                    PledgeStarCount \"1\"", LastScreen(output));
-        string prefs = Prefs(data);
+        string prefs = Saved(data);
         Assert.Contains("s\tPassLevel\t%5B3%5D", prefs);
         Assert.Contains("f\tMineGold\t" + (51 - 5), prefs);
     }

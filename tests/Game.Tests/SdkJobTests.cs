@@ -7,13 +7,6 @@ using static Support;
 
 public class SdkJobTests
 {
-    static string Returning()
-    {
-        string data = NewDataPath();
-        Play(FirstLevelPassed, data);
-        return data;
-    }
-
     const string ToLevel3 = Start + "tap /UI/GAME/BuyPanel/BackBtn\nwait 1\ntap /UI/GAME/UISelectLevel/ScrollView/Viewport/Content/LevelPage(Clone)#1/LevelItem(Clone)#3\nwait 2\n";
 
     [Fact]
@@ -49,7 +42,7 @@ public class SdkJobTests
         string first = Play(Start + shop + "screen\ntap \"/UI/GAME/BuyPanel/Scroll View/Viewport/Content/BuyGoldItem(Clone)#2/BuyBtn\"\nwait 2\n", data);
         Assert.Contains("Text \"Get it free\"", LastScreen(first));
         Assert.Contains("Share:   https://game.example/share", first);
-        Assert.Contains("f\tMineGold\t" + (51 + 1 + 50), File.ReadAllText(Path.Combine(data, "playerprefs.txt")));
+        Assert.Contains("f\tMineGold\t" + (51 + 1 + 50), Saved(data));
 
         Assert.DoesNotContain("Get it free", LastScreen(Play(Start + shop + "screen\n", data)));
     }

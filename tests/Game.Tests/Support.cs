@@ -67,9 +67,20 @@ static class Support
         return writer.ToString();
     }
 
+    /// <summary>A data folder in which level 1 has been passed once, for a returning player.</summary>
+    public static string Returning()
+    {
+        string data = NewDataPath();
+        Play(FirstLevelPassed, data);
+        return data;
+    }
+
     /// <summary>Keeps a saved value before the program starts, as PlayerPrefs files hold it.</summary>
     public static void Prefs(string dataPath, params string[] lines) =>
         File.AppendAllLines(Path.Combine(dataPath, "playerprefs.txt"), lines);
+
+    /// <summary>The saved values, one a line: kind, key and value, tab-separated and escaped.</summary>
+    public static string Saved(string dataPath) => File.ReadAllText(Path.Combine(dataPath, "playerprefs.txt"));
 
     /// <summary>Runs the start program on a command script in the given data folder and gives what it printed.</summary>
     public static string Play(string script, string dataPath = null, string channelId = null)
