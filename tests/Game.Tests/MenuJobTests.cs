@@ -48,17 +48,21 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J4_PowerComesBackWhileAwayUpToTheCapWithATimer()
+    public void J4_PowerComesBackWhileAwayWithATimerAndANewDayReopensTheMenu()
     {
         string data = NewDataPath();
         Play(FirstLevelPassed + "tap " + Item(1, 2) + "\nwait 2\n", data);
         long tenMinutesAgo = DateTime.Now.Ticks - TimeSpan.FromMinutes(10).Ticks;
         Prefs(data, "s\tConsumePowerTime\t" + tenMinutesAgo);
 
-        string screen = LastScreen(Play(Start + "screen\n", data));
+        string output = Play(Start + "screen\nfocus\nwait 1\nscreen\n", data);
+        string screen = output.Substring(output.IndexOf("--- screen"));
 
         Assert.Contains("Text \"29\"", screen);
         Assert.Contains("Timer \"04:", screen);
+        string afterFocus = LastScreen(output);
+        Assert.DoesNotContain("BuyPanel", afterFocus);
+        Assert.Contains("LogindBtn\n            Text \"Daily sign-in\"\n            gameIcon\n              RedPoint", afterFocus);
     }
 
     [Fact]
