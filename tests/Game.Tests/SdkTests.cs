@@ -13,7 +13,7 @@ using Xunit;
 public class SdkTests
 {
     [Fact]
-    public void J22_ThePaymentCallbacksPayTheChosenProductAndNoAdsEndsInterstitials()
+    public void J22_ThePaymentCallbacksPayTheChosenProductNoAdsEndsInterstitialsAndRestoreAsksTheStore()
     {
         Support.Boot();
         var shop = (UIBuyPanel)UIManager.Instance.OpenView("BuyPanel");
@@ -33,6 +33,9 @@ public class SdkTests
         TALDELOR.Instance.PaySuccessCallback("ok");
         Assert.True(GlobalData.PayForNoAD);
         GlobalData.PayForNoAD = false;
+
+        shop.RestorePayment();
+        Assert.Contains("restore purchases: none restored", Support.Captured(() => Host.Tap(shop.RestoreItem.transform.Find("BuyBtn").gameObject)));
         UIManager.Instance.CloseView("BuyPanel");
     }
 
