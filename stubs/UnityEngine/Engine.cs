@@ -123,8 +123,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<Component> LiveComponents() =>
-            AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList())
-                .Where(c => !c.destroyed && !(c is Behaviour b && !b.enabled));
+            AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList()).Where(IsLive);
 
         public static void Frame()
         {
@@ -132,7 +131,7 @@ namespace UnityEngine
             Time.time += FrameTime;
             foreach (var c in LiveComponents().Where(c => c.awoken && !c.started).ToList())
             {
-                if (c.destroyed || !c.gameObject.activeInHierarchy) continue;
+                if (!IsLive(c)) continue;
                 c.started = true;
                 if (Send(c, "Start") is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
             }
