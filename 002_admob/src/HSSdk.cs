@@ -129,7 +129,7 @@ public class HSSdk : MonoBehaviour
     {
         MD5 md5 = new MD5CryptoServiceProvider();
         byte[] result = md5.ComputeHash(System.Text.Encoding.Default.GetBytes(strText));
-        return System.Text.Encoding.Default.GetString(result);
+        return BitConverter.ToString(result).Replace("-", "").ToLower();
     }
 
     public static string GetTimeStamp()

@@ -328,6 +328,8 @@ namespace StubHost
             sb.Append(new string(' ', depth * 2)).Append(t.gameObject.name);
             var text = t.GetComponent<UnityEngine.UI.Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", " ")).Append('"');
+            var image = t.GetComponent<UnityEngine.UI.Image>();
+            if (image != null && image.sprite != null) sb.Append(" [").Append(image.sprite.name).Append(']');
             sb.AppendLine();
             foreach (Transform c in t) Describe(c, depth + 1, sb);
         }

@@ -15,6 +15,7 @@ public class SdkJobTests
         string output = Play(ToLevel3 + "tap /UI/GAME/UIControl/ButtonStop\nwait 1\nscreen\ntap /UI/GAME/UIPause/ToolsObj(Clone)/GameObject/recommendBtn\n", Returning());
 
         string screen = LastScreen(output);
+        Assert.Matches("gameIcon \\[promo[12]\\]", screen);
         Assert.Matches("gameText \"(Try our puzzle game|Race with friends)\"", screen);
         Assert.Matches("OpenURL https://game.example/(puzzle|racing)", output);
     }

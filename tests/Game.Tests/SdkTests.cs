@@ -53,7 +53,7 @@ public class SdkTests
 
         var logins = new List<string>();
         HSSdk.sdkInstance.AddLoginSuccessHandler((openId, nickname, valid) => logins.Add(openId + " " + nickname + " " + valid));
-        string token = HSSdk.MD5Encrypt("u1&100&server-key");
+        string token = "bba36cade1c92033c3889240f47a9082"; // MD5 of "u1&100&server-key"
         HSSdk.sdkInstance.loginSuccessCallback(JsonFx.Serialization.JsonWriter.Serialize(new Dictionary<string, object>
             { { "openId", "u1" }, { "nickname", "Ann" }, { "timestamp", "100" }, { "token", token } }));
         HSSdk.sdkInstance.loginSuccessCallback("{\"openId\":\"u1\",\"nickname\":\"Ann\",\"timestamp\":\"101\",\"token\":\"x\"}");

@@ -89,7 +89,7 @@ static class Support
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
-            WorkingDirectory = AppContext.BaseDirectory,
+            WorkingDirectory = Path.GetTempPath(),
         };
         info.Environment["PERSISTENT_DATA_PATH"] = dataPath ?? NewDataPath();
         info.Environment["LANG"] = "en_US.UTF-8";
