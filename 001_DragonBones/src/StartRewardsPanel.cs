@@ -126,6 +126,7 @@ public class StartRewardsPanel : ViewBase
         if (!MineGameControl.Instance.Showing)
         {
             UIManager.Instance.CloseView("StartRewardsPanel");
+            MineGameControl.Instance.RefreshPanel();
         }
     }
 }

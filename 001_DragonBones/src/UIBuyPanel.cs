@@ -1064,6 +1064,7 @@ public class UIBuyPanel : ViewBase
                 SelectLevelView.Instance.BtnVoice.gameObject.SetActive(true);
             }
             UIManager.Instance.CloseView("BuyPanel"); 
+            MineGameControl.Instance.RefreshPanel();
         }
     }
 

@@ -2,7 +2,7 @@
  * Singleton that opens, hides, destroys and backs out of screens registered in UIData. OpenView
  * instantiates a prefab under /UI/<layer> on first use, stretches it over its parent, wraps it in
  * a view object and caches it by name, and later opens reuse that cached object. Closing moves the
- * object far off screen instead of deactivating it, while destroying tears it down and drops the
+ * object far off screen and the view turns it off, while destroying tears it down and drops the
  * cache entry. CloseLastView carries out the back action, trying the SDK layer before the topmost
  * game screen.
  */
@@ -116,8 +116,8 @@ public class UIManager
         // Views whose ShowState is already "close" are skipped and report false.
         if (view != null && view.ShowState != "close")
         {
-            // The object stays active and is only moved far away; OpenView moves it back to the
-            // origin.
+            // The object is moved far away and the view's Close turns it off; OpenView moves it back
+            // to the origin.
             view.GO.transform.localPosition = new Vector3(5000, 5000, 5000);
             view.Close();
             ret = true;

@@ -97,5 +97,6 @@ public class UIUnlockLevelPanel : ViewBase
     {
         UnlockBtn.enabled = true;
         UIManager.Instance.CloseView(UIName.UIUnlockLevelPanel);
+        MineGameControl.Instance.RefreshPanel();
     }
 }

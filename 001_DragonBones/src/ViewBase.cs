@@ -1,7 +1,7 @@
 /*
  * Base of every screen that UIManager opens. InitUI keeps the screen's root object in GO, FindGO
- * looks up a child of it by path, and Show and Close record the state that UIManager.CloseView
- * reads from ShowState. Destroy is the screen's own teardown, run before UIManager destroys GO.
+ * looks up a child of it by path, and Show and Close turn GO on and off and record the state that
+ * UIManager.CloseView reads from ShowState. Destroy is the screen's own teardown, run before UIManager destroys GO.
  */
 using UnityEngine;
 
@@ -23,11 +23,13 @@ public class ViewBase
     public virtual void Show()
     {
         ShowState = "show";
+        GO.SetActive(true);
     }
 
     public virtual void Close()
     {
         ShowState = "close";
+        GO.SetActive(false);
     }
 
     public virtual void Destroy()

@@ -47,22 +47,37 @@ public class MenuJobTests
         Assert.Contains("f\tMinePower\t27", Saved(data));
     }
 
+    static void ToolBarIn(string panel, string screen)
+    {
+        Assert.Matches("\n    " + panel + "\n(     .*\n)*      ToolsObj\\(Clone\\)", screen);
+        Assert.Contains("TotalPower \"30\"", screen);
+    }
+
     [Fact]
-    public void J4_PowerComesBackWhileAwayWithATimerAndANewDayReopensTheMenu()
+    public void J4_PowerComesBackWhileAwayANewDayReopensTheMenuAndTheToolBarComesBackAfterEachPanel()
     {
         string data = NewDataPath();
         Play(FirstLevelPassed + "tap " + Item(1, 2) + "\nwait 2\n", data);
         long tenMinutesAgo = DateTime.Now.Ticks - TimeSpan.FromMinutes(10).Ticks;
         Prefs(data, "s\tConsumePowerTime\t" + tenMinutesAgo);
 
-        string output = Play(Start + "screen\nfocus\nwait 1\nscreen\n", data);
-        string screen = output.Substring(output.IndexOf("--- screen"));
+        string output = Play(Start + "screen\ntap /UI/GAME/BuyPanel/BackBtn\nwait 1\nscreen\nfocus\nwait 1\nscreen\n"
+            + "tap /UI/GAME/UISelectLevel/ToolsObj(Clone)/GameObject/Gold/Bg/AddBtn\nwait 1\ntap /UI/GAME/BuyPanel/BackBtn\nwait 1\nscreen\n"
+            + "tap /UI/GAME/UISelectLevel/ToolsObj(Clone)/GameObject/Star/Bg/AddBtn\nwait 1\ntap /UI/GAME/StartRewardsPanel/ButtonMainMenu\nwait 1\nscreen\n"
+            + "tap " + Item(2, 1) + "\nwait 1\ntap /UI/GAME/UnlockLevelPanel/Btn/PassBtn\nwait 1\nscreen\n"
+            + "tap " + Item(1, 8) + "\nwait 2\nkey Delete\nwait 3\ntap /UI/GAME/UIPass/PassPanel/ButtonBack\nwait 1\ntap /UI/GAME/UnlockLevelPanel/Btn/PassBtn\nwait 1\nscreen\n", data);
+        string[] screens = output.Split("--- screen");
 
-        Assert.Contains("Text \"29\"", screen);
-        Assert.Contains("Timer \"04:", screen);
-        string afterFocus = LastScreen(output);
-        Assert.DoesNotContain("BuyPanel", afterFocus);
-        Assert.Contains("LogindBtn\n            Text \"Daily sign-in\"\n            gameIcon\n              RedPoint", afterFocus);
+        Assert.Contains("Text \"29\"", screens[1]);
+        Assert.Contains("Timer \"04:", screens[1]);
+        Assert.DoesNotContain("BuyPanel", screens[3]);
+        Assert.Contains("LogindBtn\n            Text \"Daily sign-in\"\n            gameIcon\n              RedPoint", screens[3]);
+        foreach (int closed in new[] { 2, 4, 5, 6 })
+        {
+            ToolBarIn("UISelectLevel", screens[closed]);
+            Assert.Contains("Text \"Daily sign-in\"", screens[closed]);
+        }
+        ToolBarIn("UIPass", screens[7]);
     }
 
     [Fact]
