@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics (UnityEngine), at its plainest: box colliders, bodies that fall
-// and stop against solid boxes, collision and trigger messages. No joints, no rotation.
+// and stop against solid boxes, collision and trigger messages. No joints; a body free to rotate
+// turns about its parent when a body walks into it sideways.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,7 +93,11 @@ namespace UnityEngine
                         Vector2 n = m == up ? new Vector2(0, 1) : m == down ? new Vector2(0, -1) : m == right ? new Vector2(1, 0) : new Vector2(-1, 0);
                         rb.transform.position += (Vector3)(n * m);
                         if (n.y != 0 && rb.velocity.y * n.y < 0) rb.velocity = new Vector2(rb.velocity.x, 0);
-                        if (n.x != 0 && rb.velocity.x * n.x < 0) rb.velocity = new Vector2(0, rb.velocity.y);
+                        if (n.x != 0 && rb.velocity.x * n.x < 0)
+                        {
+                            if (other.attachedRigidbody is Rigidbody2D free && (free.constraints & RigidbodyConstraints2D.FreezeRotation) == 0) Turn(free.transform, rb.velocity.x * dt);
+                            rb.velocity = new Vector2(0, rb.velocity.y);
+                        }
                         normals[(mine, other)] = n;
                     }
             }
@@ -111,6 +116,14 @@ namespace UnityEngine
             Dispatch(triggering, nowTriggering, "OnTrigger", p => p.Item2, false);
             touching = nowTouching;
             triggering = nowTriggering;
+        }
+
+        /// <summary>Turns a body about its parent by the arc that a sideways push of dx makes, up to lying flat.</summary>
+        static void Turn(Transform body, float dx)
+        {
+            float z = body.localRotation.eulerAngles.z;
+            z = (z > 180 ? z - 360 : z) - dx / body.localPosition.magnitude * 180 / (float)Math.PI;
+            body.localRotation = Quaternion.Euler(0, 0, Math.Clamp(z, -90, 90));
         }
 
         /// <summary>Sends Enter, Stay and Exit to the first collider's object; trigger pairs come in both orders.</summary>

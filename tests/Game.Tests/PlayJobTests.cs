@@ -1,5 +1,7 @@
 // Jobs J12-J20: playing levels from the start program, as a returning player on level 3 (a plain
 // level) or level 2 (the mechanisms).
+using System.Globalization;
+using System.Linq;
 using Xunit;
 using static Support;
 
@@ -51,14 +53,22 @@ public class PlayJobTests
         Assert.Contains("hero PlayerWater(Clone) at (-13.", screen);
     }
 
-    [Fact]
-    public void J15_TheFanPushesAHeroUp()
+    static float[] Hero(string screen, string name)
     {
-        string screen = LastScreen(Play(Level(2) + "hold " + Control + "ButtonRight\nwait 0.9\nscreen\n", Returning()));
+        string line = screen.Substring(screen.IndexOf("hero " + name));
+        return line.Substring(line.IndexOf(" at (") + 5).Split(')')[0].Split(", ").Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+    }
 
-        var line = screen.Substring(screen.IndexOf("hero PlayerFire"));
-        float y = float.Parse(line.Split(',')[1], System.Globalization.CultureInfo.InvariantCulture);
-        Assert.True(y > 2, line);
+    [Fact]
+    public void J15_TheFanPushesAHeroUpUntilTheIceHeroTurnsTheLever()
+    {
+        float[] atRest = Hero(LastScreen(Play(Level(2) + "hold " + Control + "ButtonRight\nwait 0.9\nscreen\n", Returning())), "PlayerFire");
+        Assert.True(atRest[1] > 2);
+
+        float[] turned = Hero(LastScreen(Play(Level(2) + "tap " + Control + "ButtonState\nhold " + Control + "ButtonLeft\nwait 1.5\nrelease " + Control + "ButtonLeft\n"
+            + "tap " + Control + "ButtonState\nhold " + Control + "ButtonRight\nwait 1.3\nscreen\n", Returning())), "PlayerFire");
+        Assert.True(turned[0] > -1.5f);
+        Assert.Equal(0.6f, turned[1], 0.01f);
     }
 
     [Fact]
