@@ -1,6 +1,6 @@
 // The start: does the host's part. It builds the scene's root objects, runs one second of frames,
-// then runs the commands of shared/DESIGN.md from standard input, one frame after each, and quits
-// the game at the end of input.
+// then runs the commands that the README lists from standard input, one frame after each, and
+// quits the game at the end of input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -54,7 +54,7 @@ public static class Program
         var args = Split(line);
         string command = args[0];
         GameObject target = null;
-        if (new[] { "tap", "hold", "release", "drag", "type" }.Contains(command))
+        if (new[] { "tap", "hold", "release", "drag" }.Contains(command))
         {
             string path = command == "tap" || command == "hold" || command == "release" ? string.Join(" ", args.Skip(1)) : args.ElementAtOrDefault(1);
             target = path == null ? null : Resolve(path);
@@ -70,7 +70,6 @@ public static class Program
             case "hold": Host.Hold(target); break;
             case "release": Host.Release(target); break;
             case "drag": Host.Drag(target, float.Parse(args[2], CultureInfo.InvariantCulture)); break;
-            case "type": Host.Type(target, string.Join(" ", args.Skip(2))); break;
             case "key": Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), args[1], true)); break;
             case "wait": Host.RunSeconds(float.Parse(args[1], CultureInfo.InvariantCulture)); break;
             case "focus": Host.Focus(); break;
