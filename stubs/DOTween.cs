@@ -44,8 +44,6 @@ namespace DG.Tweening
             Finish();
         }
 
-        public void Kill() => active.Remove(this);
-
         void Start()
         {
             if (started) return;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity part of DragonBones: UnityArmatureComponent with an Animation whose Play
-// keeps and logs the clip playing, and the Armature, EventObject and WorldClock that
+// logs the clip playing, and the Armature, EventObject and WorldClock that
 // 001_DragonBones/src/DragonBones/DragonBones.cs names.
 using UnityEngine;
 
@@ -12,12 +12,10 @@ namespace DragonBones
     public class Animation
     {
         internal GameObject owner;
-        public string lastAnimationName { get; private set; }
 
         /// <summary>Plays a clip; playTimes 0 or below loops it.</summary>
         public void Play(string animationName = null, int playTimes = -1)
         {
-            lastAnimationName = animationName;
             Debug.Log("Armature " + (owner == null ? "" : owner.name) + " plays " + animationName + (playTimes > 0 ? " x" + playTimes : " (loop)"));
         }
     }
@@ -25,7 +23,6 @@ namespace DragonBones
     public class UnityArmatureComponent : MonoBehaviour
     {
         Animation _animation;
-        public Armature armature { get; } = new Armature();
         public Animation animation => _animation ?? (_animation = new Animation { owner = gameObject });
     }
 }

@@ -15,8 +15,7 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Call(methodName, args);
-            if (typeof(T) == typeof(string) && className == "currentActivity"
-                && (methodName.StartsWith("GetGameChannelId") || methodName == "GetCustomValue"))
+            if (typeof(T) == typeof(string) && className == "currentActivity" && methodName == "GetGameChannelId")
                 return (T)(object)(Environment.GetEnvironmentVariable("GAME_CHANNEL_ID") ?? "0");
             return default;
         }

@@ -7,9 +7,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
-    public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English }
-    public enum ScreenOrientation { Portrait, LandscapeLeft, LandscapeRight }
+    public enum RuntimePlatform { LinuxPlayer, Android }
+    public enum SystemLanguage { Chinese, ChineseSimplified, English }
+    public enum ScreenOrientation { LandscapeLeft, LandscapeRight }
 
     public static class Application
     {
@@ -126,7 +126,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Mechanism" };
+        static readonly string[] names = { "", "", "", "", "", "UI", "", "", "Mechanism" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name) is int i && i >= 0 && name != "" ? i : -1;
     }
 

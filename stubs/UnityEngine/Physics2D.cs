@@ -8,13 +8,12 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
         public RigidbodyConstraints2D constraints { get; set; }
         internal Vector2 force;
         public void AddForce(Vector2 f) => force += f;
@@ -23,7 +22,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
         public Rigidbody2D attachedRigidbody
         {
             get
@@ -39,7 +37,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = transform.lossyScale;
-                Vector2 c = (Vector2)transform.position + new Vector2(offset.x * Math.Abs(s.x), offset.y * Math.Abs(s.y));
+                Vector2 c = transform.position;
                 Vector2 half = new Vector2(Size.x * Math.Abs(s.x), Size.y * Math.Abs(s.y)) / 2;
                 return (c - half, c + half);
             }
@@ -59,7 +57,6 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
     }
 
@@ -76,10 +73,8 @@ namespace UnityEngine
             var normals = new Dictionary<(Collider2D, Collider2D), Vector2>();
             foreach (var rb in Engine.AllObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null).ToList())
             {
-                Vector2 v = rb.velocity + (gravity * rb.gravityScale + rb.force / rb.mass) * dt;
+                Vector2 v = rb.velocity + (gravity * rb.gravityScale + rb.force) * dt;
                 rb.force = Vector2.zero;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 rb.velocity = v;
                 rb.transform.position += (Vector3)(v * dt);
                 var own = all.Where(c => !c.isTrigger && c.attachedRigidbody == rb).ToList();
@@ -112,7 +107,7 @@ namespace UnityEngine
                     var x = a.Box; var y = b.Box;
                     if (x.min.x < y.max.x && y.min.x < x.max.x && x.min.y < y.max.y && y.min.y < x.max.y) nowTriggering.Add((a, b));
                 }
-            Dispatch(touching, nowTouching, "OnCollision", p => new Collision2D { collider = p.Item2, contacts = new[] { new ContactPoint2D { normal = normals.TryGetValue(p, out var n) ? n : Vector2.zero } } }, true);
+            Dispatch(touching, nowTouching, "OnCollision", p => new Collision2D { contacts = new[] { new ContactPoint2D { normal = normals.TryGetValue(p, out var n) ? n : Vector2.zero } } }, true);
             Dispatch(triggering, nowTriggering, "OnTrigger", p => p.Item2, false);
             touching = nowTouching;
             triggering = nowTriggering;
@@ -138,7 +133,7 @@ namespace UnityEngine
                 if (both && !p.Item2.destroyed)
                 {
                     foreach (var c in p.Item2.gameObject.components.ToList())
-                        if (c is MonoBehaviour mb && mb.enabled) Engine.Send(c, prefix + phase + "2D", new Collision2D { collider = p.Item1, contacts = new ContactPoint2D[0] });
+                        if (c is MonoBehaviour mb && mb.enabled) Engine.Send(c, prefix + phase + "2D", new Collision2D { contacts = new ContactPoint2D[0] });
                 }
             }
             foreach (var p in now) Send(p, before.Contains(p) ? "Stay" : "Enter");

@@ -22,8 +22,8 @@ namespace UnityEngine.Events
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum HorizontalWrapMode { Wrap, Overflow }
+    public enum TextAnchor { MiddleCenter }
+    public enum HorizontalWrapMode { Overflow }
 
     public class Font : Object
     {
@@ -84,12 +84,10 @@ namespace UnityEngine.UI
         public float value { get => _value; set => _value = Mathf.Clamp01(value); }
     }
 
-    public class ScrollRect : MonoBehaviour, IBeginDragHandler, IEndDragHandler
+    public class ScrollRect : MonoBehaviour
     {
         float _pos;
         public float horizontalNormalizedPosition { get => _pos; set => _pos = Mathf.Clamp01(value); }
-        public void OnBeginDrag(PointerEventData eventData) { }
-        public void OnEndDrag(PointerEventData eventData) { }
     }
 }
 
