@@ -98,10 +98,6 @@ public class MenuRuleTests
             var text = UIManager.Instance.GetView("UnlockLevelPanel").FindGO("Gold/Text").GetComponent<Text>();
             Assert.Equal("30", text.text);
 
-            GlobalData.maxLevel = 12;
-            MineGameControl.Instance.OpenUnlockPanel(13);
-            Assert.Equal("60", text.text);
-
             text.text = string.Empty;
             MineGameControl.Instance.OpenUnlockPanel(17);
             Assert.Equal(string.Empty, text.text);

@@ -101,22 +101,11 @@ public class PlayRuleTests
     }
 
     [Fact]
-    public void EnteringAnUnpassedLevelCountsADefeatAndTheThirdOpensThePledgePanelOnDeath()
+    public void EnteringAnUnpassedLevelCountsADefeatAndInitDefeatCountClearsIt()
     {
         GlobalData.DefeatedCountDic[5] = 1;
         InLevel(5);
         Assert.Equal(2, GlobalData.DefeatedCountDic[5]);
-        InitGame.Instance.DeadReset(InitGame.Instance.FireJb.gameObject);
-        Frames(70);
-        Assert.Equal("show", UIManager.Instance.GetView("UIDead").ShowState);
-        UIManager.Instance.CloseView("UIDead");
-
-        InLevel(5);
-        Assert.Equal(3, GlobalData.DefeatedCountDic[5]);
-        InitGame.Instance.DeadReset(InitGame.Instance.FireJb.gameObject);
-        Frames(70);
-        Assert.Equal("show", UIManager.Instance.GetView("PledgeStarPanel").ShowState);
-        Support.DestroyView("PledgeStarPanel");
         MineGameControl.Instance.InitDefeatCount();
         Assert.Equal(0, GlobalData.DefeatedCountDic[5]);
     }

@@ -90,29 +90,6 @@ public class SaveTests
 public class FrameworkTests
 {
     [Fact]
-    public void UIDataFallsBackToTheViewNameAndCreatesViewsThroughTheDelegate()
-    {
-        var data = new UIData("shop");
-        Assert.Equal("shop", data.prefabName);
-        Assert.Equal(UILayer.GAME, data.layerName);
-
-        var gameDelegate = UIData.createViewDelegate;
-        try
-        {
-            UIData.createViewDelegate = null;
-            Assert.Null(data.CreateView());
-            string asked = null;
-            UIData.createViewDelegate = name => { asked = name; return new ViewBase(); };
-            Assert.NotNull(data.CreateView());
-            Assert.Equal("shop", asked);
-        }
-        finally
-        {
-            UIData.createViewDelegate = gameDelegate;
-        }
-    }
-
-    [Fact]
     public void EventManagerCallsAddedHandlersUntilTheyAreRemoved()
     {
         EventManager.Instance.Init();

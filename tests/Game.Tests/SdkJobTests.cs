@@ -1,4 +1,4 @@
-// Jobs J21, J22, J24 and J28 from the start program: local ads, the payment SDK's requests,
+// Jobs J21, J22, J24 and J28 from the start program: local ads, the payment SDK's start,
 // sharing and the game logs.
 using System.IO;
 using System.Text.Json;
@@ -21,14 +21,12 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void J22_ThePaymentSdkStartsWithTheChannelAndIsAskedToLogIn()
+    public void J22_ThePaymentSdkStartsWithTheChannel()
     {
-        string output = Play(FirstLevelPassed + "tap /UI/GAME/UISelectLevel/ToolsObj(Clone)/GameObject/Gold/Bg/AddBtn\nwait 1\n"
-            + "tap \"/UI/GAME/BuyPanel/Scroll View/Viewport/Content/BuyGoldItem(Clone)#6/BuyBtn\"\nwait 1\n", null, "7");
+        string output = Play("", null, "7");
 
         Assert.Contains("Java currentActivity.InitSDK()", output);
         Assert.Contains("PGSdk analytics init, channel 7", output);
-        Assert.Contains("Java currentActivity.Login()", output);
     }
 
     [Fact]

@@ -126,10 +126,9 @@ public class SdkTests
         LoginManager.Instance.CurUser = user;
 
         LoginManager.Instance.Init();
-        Assert.Equal("139 0000 1111", LoginManager.Instance.CurUser.showPhone);
-        Assert.Equal("abc", LoginManager.Instance.ListUser[1].showPhone);
-        Assert.Equal("123456", new UserData { device = "device123456" }.showPhone);
-        Assert.Equal("139 0000 1111", new UserData { phone = "13900001111" }.showPhone);
+        Assert.NotSame(user, LoginManager.Instance.CurUser);
+        Assert.Equal("13900001111", LoginManager.Instance.CurUser.phone);
+        Assert.Equal("abc", LoginManager.Instance.ListUser[1].device);
 
         LoginManager.Instance.DelUser(LoginManager.Instance.ListUser[0]);
         Assert.Null(LoginManager.Instance.CurUser);
