@@ -62,11 +62,12 @@ public class PlayJobTests
     [Fact]
     public void J15_TheFanPushesAHeroUpUntilTheIceHeroTurnsTheLever()
     {
-        float[] atRest = Hero(LastScreen(Play(Level(2) + "hold " + Control + "ButtonRight\nwait 0.9\nscreen\n", Returning())), "PlayerFire");
+        string data = Returning();
+        float[] atRest = Hero(LastScreen(Play(Level(2) + "hold " + Control + "ButtonRight\nwait 0.9\nscreen\n", data)), "PlayerFire");
         Assert.True(atRest[1] > 2);
 
         float[] turned = Hero(LastScreen(Play(Level(2) + "tap " + Control + "ButtonState\nhold " + Control + "ButtonLeft\nwait 1.5\nrelease " + Control + "ButtonLeft\n"
-            + "tap " + Control + "ButtonState\nhold " + Control + "ButtonRight\nwait 1.3\nscreen\n", Returning())), "PlayerFire");
+            + "tap " + Control + "ButtonState\nhold " + Control + "ButtonRight\nwait 1.3\nscreen\n", data)), "PlayerFire");
         Assert.True(turned[0] > -1.5f);
         Assert.Equal(0.6f, turned[1], 0.01f);
     }
