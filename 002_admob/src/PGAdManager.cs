@@ -22,6 +22,7 @@ public class PGAdManager
     public void ReadBannerAds(List<string> bannerConfigList, object[] bannerDicObjs)
     {
         totalWeight = 0;
+        bannerAds.Clear();
         var begin = 0;
         foreach (var strConfig in bannerConfigList)
         {
