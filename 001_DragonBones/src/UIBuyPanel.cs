@@ -137,7 +137,7 @@ public class UIBuyPanel : ViewBase
             GlobalData.LoginList.Clear();
             SaveLoginListData();
         }
-        else if (day > 0 && day < 7)
+        else if (day > 0 && day <= 7)
         {
             if (day == 2)
             {
@@ -497,7 +497,7 @@ public class UIBuyPanel : ViewBase
                     MineGameControl.Instance.OtherAnim("GoldImg", ItemList[index], MineGameControl.Instance.ToolsGoldObj.transform.position,
                         () =>
                         {
-                            var gainGold = CalculateGetGold();
+                            var gainGold = GlobalData.LoginDic[index + 1];
                             MineGameControl.Instance.ChangeGold(gainGold);
                             if (index == lastDayCount - 1)
                             {

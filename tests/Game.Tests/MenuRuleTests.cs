@@ -71,6 +71,7 @@ public class MenuRuleTests
 
         Assert.Equal(1, SignInPanel(4, 3).GetLastDayCount());
         Assert.Equal(today, StorageUtil.GetInt("LoginFirstDay"));
+        Assert.Equal(1, SignInPanel(6, 3).GetLastDayCount());
     }
 
     [Fact]
@@ -83,6 +84,9 @@ public class MenuRuleTests
         panel.ShowLoginPanel();
         Support.Tap("/UI/GAME/BuyPanel/Login/LoginBtn");
         Assert.Equal(5 + 10 + 15, GlobalData.CanGetGoldCount);
+        int gold = GlobalData.RemainGold;
+        Support.Tap("/UI/GAME/UITipsPanel/Btn/PassBtn");
+        Assert.Equal(gold + 5 + 10 + 15, GlobalData.RemainGold);
         UIManager.Instance.DestroyView("UITipsPanel");
     }
 
