@@ -217,12 +217,13 @@ internal class GlobalData {
             }
             // This test reads PassPower as it stood before this call. A replay pays only the
             // difference: going from 1 to 3 stars gives PassGoldList[2] - PassGoldList[0] gold.
+            // A replay with fewer stars gives no power rather than taking some back.
             if (PassPower >= 0)
             {
                 if (newStar >= 0)
                 {
                     GetGold = PassGoldList[newStar] - oldPassGold;
-                    PassPower = PassPowerList[newStar] - oldPassPower;
+                    PassPower = Math.Max(0, PassPowerList[newStar] - oldPassPower);
                 }
                 else
                 {
@@ -245,6 +246,11 @@ internal class GlobalData {
             {
                 GetGold = PassGoldList[newStar];
                 PassPower = PassPowerList[newStar];
+            }
+            else
+            {
+                GetGold = 0;
+                PassPower = 0;
             }
             if (nowLevel != 1)
             {

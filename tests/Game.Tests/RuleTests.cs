@@ -65,6 +65,7 @@ public class SaveTests
         Setup(2, 1);
         GlobalData.Save();
         Assert.Equal(0, GlobalData.GetGold);
+        Assert.Equal(13, (int)MineGameControl.Instance.GetCount("MinePower"));
         Assert.Equal(3, GlobalData.save[2].star);
         Assert.Contains("\"star\":3", ZJFramework.StorageUtil.GetString(GlobalData.LEVEL_DATA));
     }
