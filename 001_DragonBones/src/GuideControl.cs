@@ -1,11 +1,11 @@
 /*
  * Runs the first-play tutorial as a stage counter that Update advances. Start caches the mask,
  * anchors and title, and collects every child whose name contains "Teach". If the guide is
- * enabled, it fades in a welcome title, whose completion sets stage 1 and allows a tap; otherwise
- * it hides the mask and the counter stays 0. Each allowed tap adds one to the counter. Each odd
- * stage runs one step (move, change person, jump, tear down) and then bumps the counter to even,
- * so the next tap reaches the next step. The steps lend control buttons to this object and move a
- * single loaded frame prefab between anchors.
+ * enabled, it fades in a welcome title, whose completion sets stage 1; otherwise it hides the
+ * mask and the counter stays 0. Each allowed tap adds one to the counter. Each odd stage runs one
+ * step (move, change person, jump, tear down) and then bumps the counter to even; the first three
+ * steps allow a tap, so the next tap reaches the next step. The steps lend control buttons to
+ * this object and move a single loaded frame prefab between anchors.
  */
 using UnityEngine;
 using System.Collections;
@@ -113,21 +113,19 @@ public class GuideControl : MonoBehaviour
             var tweener = title.GetComponent<CanvasGroup>().DOFade(1, showTimer).SetEase(Ease.Linear);
             tweener.OnComplete(delegate ()
             {
-                // On the first fade the counter is still 0, so completion starts stage 1. On the
-                // fade started from DestoryPanel the counter is already past 0, so the else branch
-                // runs instead.
+                // On the first fade the counter is still 0, so completion starts stage 1, and the
+                // move step then allows a tap. On the fade started from DestoryPanel the counter is
+                // already past 0, so the else branch runs instead.
                 if (showGuidePanel == 0)
                 {
                     showGuidePanel = 1;
-                    CanTouch = true;
                 }
                 else
                 {
-                    // After 0.5s this calls DestoryPanel again, makes the mask transparent and
-                    // stops it taking raycasts, then destroys the title's Text component.
+                    // After 0.5s this makes the mask transparent and stops it taking raycasts, then
+                    // destroys the title's Text component.
                     DelayEventManager.Instance.DoSomeThing(0.5f, delegate ()
                     {
-                        DestoryPanel();
                         mask.SetAlpha(0);
                         mask.raycastTarget = false;
                         Destroy(title);
@@ -151,6 +149,7 @@ public class GuideControl : MonoBehaviour
         panel.SetParent(movePos.gameObject);
         panelText = panel.transform.Find("Frame/Text").GetComponent<Text>();
         panelText.text = ZJFramework.LangUtil.GetText("ClickToMove");
+        CanTouch = true;
     }
     /// <summary>
     /// 左右切换的引导

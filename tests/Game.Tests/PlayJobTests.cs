@@ -40,6 +40,10 @@ public class PlayJobTests
         string screen = LastScreen(output);
         Assert.Contains("Teach1 \"Fire takes red diamonds\"", screen);
         Assert.DoesNotContain("hero PlayerFire(Clone) at (-6.00", screen);
+
+        // A tap in the frame after the welcome fades in still leaves the move step to run first.
+        string early = Play("tap /UI/GAME/StartBg/BgImg/StartBtn\nwait 0.8167\ntap /UI/GAME/Guide/Mask\nwait 2\ntap /UI/GAME/Guide/Mask\nwait 0.5\nscreen\n");
+        Assert.Contains("Text \"Tap to switch hero\"", LastScreen(early));
     }
 
     [Fact]
