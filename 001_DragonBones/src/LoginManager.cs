@@ -162,7 +162,7 @@ public class LoginManager {
   public void DelUser(ZJUserInfo data) {
     for (int i = 0; i < ListUser.Count; i++) {
       if (ListUser[i].phone == data.phone) {
-        if (ListUser[i].phone == CurUser.phone) {
+        if (CurUser != null && ListUser[i].phone == CurUser.phone) {
           CurUser = null;
         }
         ListUser.RemoveAt(i);

@@ -77,6 +77,10 @@ public class TopLeftHeadScript : MonoBehaviour {
     InitUI(this.gameObject);
   }
 
+  void OnDestroy() {
+    RemoveEvent();
+  }
+
   public void InitUI(GameObject go) {
     welcome = UIUtil.FindGOWithName(go, "welcome");
     welcomePos = welcome.transform.localPosition;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop (UnityEngine): the scene's roots, Awake/Start/Update/FixedUpdate
-// by name, coroutines, deferred destroys, Time and Input. Host (at the end) is the host's side:
-// it runs frames and feeds taps and keys, for the start program and tests.
+// and OnDestroy by name, coroutines, deferred destroys, Time and Input. Host (at the end) is the
+// host's side: it runs frames and feeds taps and keys, for the start program and tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -215,6 +215,7 @@ namespace UnityEngine
                 }
                 else if (obj is Component c && !(c is Transform))
                 {
+                    if (c.awoken) Send(c, "OnDestroy");
                     c.gameObject.components.Remove(c);
                     c.destroyed = true;
                     coroutines.RemoveAll(co => co.owner == c);
@@ -225,6 +226,7 @@ namespace UnityEngine
 
         static void Kill(GameObject o)
         {
+            foreach (var c in o.components.ToList()) if (c.awoken) Send(c, "OnDestroy");
             o.destroyed = true;
             foreach (var c in o.components) c.destroyed = true;
             coroutines.RemoveAll(co => co.owner.gameObject == o);

@@ -115,6 +115,12 @@ public class SdkTests
         Assert.True(UIManager.Instance.CloseLastView(false));
         Assert.Equal(TopLeftHeadScript.SUBVIEW_NONE, script.GetLoginMode());
         UIManager.Instance.DestroyView(UIName.TopleftHead);
+        Host.Frame();
+        UIManager.Instance.OpenView(UIName.TopleftHead);
+        Host.Frame();
+        log = Support.Captured(() => EventManager.Instance.TriggerEvent(EventName.LoginError, new CommonEventData { stringValue = "offline" }));
+        Assert.Single(Regex.Matches(log, "Float message: offline"));
+        UIManager.Instance.DestroyView(UIName.TopleftHead);
     }
 
     [Fact]
@@ -133,6 +139,8 @@ public class SdkTests
         LoginManager.Instance.DelUser(LoginManager.Instance.ListUser[0]);
         Assert.Null(LoginManager.Instance.CurUser);
         Assert.Single(LoginManager.Instance.ListUser);
+        LoginManager.Instance.DelUser(LoginManager.Instance.ListUser[0]);
+        Assert.Empty(LoginManager.Instance.ListUser);
     }
 
     static ViewBase Fresh(string name)
