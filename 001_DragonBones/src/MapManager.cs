@@ -20,7 +20,7 @@ public class MapManager
 
     List<Map> maps;
     int index;
-    string filePath = @"E:\palmtop\projects\LinkUp\resource\map.json";
+    string filePath = Path.Combine(Application.streamingAssetsPath, "map.json");
 
     public bool Init()
     {

@@ -2,7 +2,6 @@
 // SDK, the account and the map.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using StubHost;
@@ -180,23 +179,13 @@ public class SdkTests
     [Fact]
     public void J27_MapManagerReadsTheTiledMapFileRowByRow()
     {
-        string path = @"E:\palmtop\projects\LinkUp\resource\map.json";
-        File.WriteAllText(path, "{\"layers\":[{\"name\":\"ground\",\"width\":3,\"height\":2,\"data\":[1,2,3,4,5,6]},"
-            + "{\"name\":\"top\",\"width\":1,\"height\":1,\"data\":[9]}]}");
-        try
-        {
-            Assert.True(MapManager.Instance.Init());
-            Map ground = MapManager.Instance.GetMap(0);
-            Assert.Equal(4, ground.mapArray[1, 0]);
-            Assert.Equal(3, ground.mapArray[0, 2]);
-            Assert.Equal(9, MapManager.Instance.GetMap("top").mapArray[0, 0]);
-            Assert.Null(MapManager.Instance.GetMap(2));
-            Assert.Equal(new[] { "ground", "top" }, MapManager.Instance.GetAllMapName());
-        }
-        finally
-        {
-            File.Delete(path);
-        }
+        Assert.True(MapManager.Instance.Init());
+        Map ground = MapManager.Instance.GetMap(0);
+        Assert.Equal(4, ground.mapArray[1, 0]);
+        Assert.Equal(3, ground.mapArray[0, 2]);
+        Assert.Equal(9, MapManager.Instance.GetMap("top").mapArray[0, 0]);
+        Assert.Null(MapManager.Instance.GetMap(2));
+        Assert.Equal(new[] { "ground", "top" }, MapManager.Instance.GetAllMapName());
     }
 
     static readonly FieldInfo BannerAds = typeof(PGAdManager).GetField("bannerAds", BindingFlags.NonPublic | BindingFlags.Static);
