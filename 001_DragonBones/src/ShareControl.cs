@@ -24,7 +24,7 @@ public class ShareControl : MonoBehaviour
         Instance = this;
         Stars = new List<GameObject>();
         Title = transform.Find("ShareContent/LevelCount").GetComponent<Text>();
-        StarsParent = transform.Find("LevelCount/Star");
+        StarsParent = transform.Find("ShareContent/LevelCount/Star");
         IceDiamond = transform.Find("ShareContent/DiamondNormal/ImageW/WaterText").GetComponent<Text>();
         FireDiamond = transform.Find("ShareContent/DiamondNormal/ImageF/FireText").GetComponent<Text>();
 
