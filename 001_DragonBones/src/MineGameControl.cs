@@ -612,7 +612,7 @@ public class MineGameControl : MonoBehaviour
         {
             int pageIndex = GlobalData.nowLevel / 8;
             int p = pageIndex;
-            if (ScrollViewController.Instance.pageArray.Contains(p))
+            if (p < ScrollViewController.Instance.pageArray.Count)
             {
                 ScrollViewController.Instance.targethorizontal = ScrollViewController.Instance.pageArray[p];
                 ScrollViewController.Instance.TurnToPageIndex(p);

@@ -103,7 +103,7 @@ public class PledgeStarPanel : ViewBase
         // Example: cost 10 with 6 stars owned gives GoldNum 4 and StarNum 6, so 6 stars and 4
         // gold. When stars suffice, this block is skipped and GoldNum keeps its earlier value, 0
         // on first show.
-        if (GlobalData.StarCount < GlobalData.PledgeStarDataDic[GlobalData.CurrentChapter])
+        if (GlobalData.PledgeStarDataDic.ContainsKey(GlobalData.CurrentChapter) && GlobalData.StarCount < GlobalData.PledgeStarDataDic[GlobalData.CurrentChapter])
         {
             GoldNum = GlobalData.PledgeStarDataDic[GlobalData.CurrentChapter] - GlobalData.StarCount;
             StarNum = StarNum - GoldNum;

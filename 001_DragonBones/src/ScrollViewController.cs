@@ -55,13 +55,13 @@ public class ScrollViewController : MonoBehaviour,IBeginDragHandler,IEndDragHand
             pageArray.Add(i / (float)(a));
         }
        GameObject parent = transform.Find("BannerIndex").gameObject;
+        points = new List<Transform>();
         if (pageCount == 1)
         {
             parent.SetActive(false);
         }
         else
         {
-            points = new List<Transform>();
             points.Add(didShowPointTF);
             // Centres the row: with 3 pages the dots sit at x = -80, 0 and 80, spaced pointOffSet
             // apart. The highlighted dot starts in slot 0.
