@@ -33,8 +33,8 @@ public class DoorControl : MonoBehaviour
     {
         if (fireTrigger.Done && iceTrigger.Done && OpenDoor)
         {
-            // Timer is never reset when a trigger stops reporting Done, so time spent in both
-            // doors adds up across separate visits.
+            // A player leaving a door resets Timer in DoorTrigger, so only an unbroken second in
+            // both doors counts.
             Timer += Time.deltaTime;
             UIControlView.Instance.stopBtn.gameObject.SetActive(false);
             if (Timer > 1f)

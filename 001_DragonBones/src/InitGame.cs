@@ -151,7 +151,7 @@ public class InitGame : MonoBehaviour {
 		Vector3 originWaterVec3 = playerWater.transform.localPosition;
 		// Moves the heroes ZAddCount (0.25) along z from their local spawn depth.
 		playerFire.transform.localPosition = new Vector3 (originFireVec3.x, originFireVec3.y, originFireVec3.z + GlobalData.ZAddCount);
-		playerWater.transform.localPosition = new Vector3 (originWaterVec3.x, originWaterVec3.y, originFireVec3.z + GlobalData.ZAddCount);
+		playerWater.transform.localPosition = new Vector3 (originWaterVec3.x, originWaterVec3.y, originWaterVec3.z + GlobalData.ZAddCount);
 		controllerFire.Reset();
         controllerWater.Reset();
         playerFire.SetActive(true);

@@ -17,7 +17,7 @@ public class MovingPlatform : MonoBehaviour, IOpen
     public float moveSpeed;
     private Vector3 currentTarget;
     /// <summary>
-    /// Set on player entry; cleared by any collider leaving and by Close.
+    /// Set on player entry; cleared by a player leaving and by Close.
     /// </summary>
     private bool pause;
 
@@ -55,8 +55,10 @@ public class MovingPlatform : MonoBehaviour, IOpen
 
     void OnTriggerExit2D(Collider2D coll)
     {
-        // Any collider leaving clears the pause, not just a player.
-        pause = false;
+        if (coll.gameObject.tag == "Player")
+        {
+            pause = false;
+        }
     }
 
     void Update()

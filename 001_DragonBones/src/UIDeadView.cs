@@ -251,8 +251,6 @@ internal class UIDeadView : ViewBase
 
     void WatchAd()
     {
-        InitGame.Instance.LevelObj.GetComponent<DoorControl>().ReviveTimes++;
-
         PGSdkAdsType RewardVideo = PGSdkAdsType.REWARD;
 
         PGSdkAdsType Interstital = PGSdkAdsType.INTERSTITIAL;
@@ -260,7 +258,7 @@ internal class UIDeadView : ViewBase
         if (PGSdk.IsAdLoaded(RewardVideo))
         {
             MineGameControl.Instance.AfterWatchAd(RewardVideo, () => {
-                
+                InitGame.Instance.LevelObj.GetComponent<DoorControl>().ReviveTimes++;
                 MineGameControl.Instance.StartCountDown = true;
                 UIManager.Instance.CloseView("UIDead");
 
@@ -283,6 +281,7 @@ internal class UIDeadView : ViewBase
         else if (PGSdk.IsAdLoaded(Interstital))
         {
             MineGameControl.Instance.AfterWatchAd(Interstital, () => {
+                InitGame.Instance.LevelObj.GetComponent<DoorControl>().ReviveTimes++;
                 MineGameControl.Instance.StartCountDown = true;
                 UIManager.Instance.CloseView("UIDead");
                 PlayerController Player = InitGame.Instance.FireJb;
