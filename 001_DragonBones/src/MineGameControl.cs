@@ -992,7 +992,7 @@ public class MineGameControl : MonoBehaviour
     }
     public void UtilShowShareImg(string level, GameObject center, ShareTextType type, int ice, int fire, bool shareGame)
     {
-        var url = ShareView.instance.GenShareScreen(level, center, ShareTextType.None, PGSdk.sdkInstance.sdkSaveData.shareUrl, GlobalData.LevelStar, ice, fire, shareGame);
+        var url = ShareView.instance.GenShareScreen(level, center, type, PGSdk.sdkInstance.sdkSaveData.shareUrl, GlobalData.LevelStar, ice, fire, shareGame);
         PGSdk.ShareMessage(string.Empty, string.Empty, url);
     }
     public void ShareCallBack()

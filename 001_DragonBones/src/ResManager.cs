@@ -107,6 +107,8 @@ public class ResManager : MonoBehaviour {
       Debug.Log("after load assetsBundle 1111" + abName);
       if (bundle != null) {
         _data[abName] = bundle;
+      } else {
+        Debug.LogError("asset bundle not loaded: " + path);
       }
     }
   }

@@ -162,9 +162,9 @@ public class ScrollViewController : MonoBehaviour,IBeginDragHandler,IEndDragHand
         isDrag = false;
         float move = rect.horizontalNormalizedPosition - targethorizontal;
         // The threshold is half a page step times sensitivity; with 3 pages that is 0.5 / 2 * 0.2
-        // = 0.05. Reading pageArray[1] needs at least two pages. A shorter drag leaves the target
-        // unchanged, so Update eases the view back.
-        if (Mathf.Abs(move) > pageArray[1] / 2 * sensitivity)
+        // = 0.05. A single page has no step to take. A shorter drag leaves the target unchanged, so
+        // Update eases the view back.
+        if (pageArray.Count > 1 && Mathf.Abs(move) > pageArray[1] / 2 * sensitivity)
         {
             if (move > 0)
             {
