@@ -56,6 +56,7 @@ public class UIBuyPanel : ViewBase
     /// </summary>
     private int lastDayCount;
     private Button shareBtn;
+    private static bool shareHandlerAdded;
     private Button likeBtn;
 
     public override void InitUI(GameObject go)
@@ -251,7 +252,7 @@ public class UIBuyPanel : ViewBase
     }
 
     public int  Today() {
-        return DateTime.Now.DayOfYear;
+        return (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay);
     }
 
 
@@ -919,7 +920,11 @@ public class UIBuyPanel : ViewBase
                     if (!MineGameControl.Instance.Showing)
                     {
                         MineGameControl.Instance.Showing = true;
-                        PGSdk.AddShareSuccessHandler(a => { MineGameControl.Instance.ShareCallBack(); });//分享完成方法
+                        if (!shareHandlerAdded)
+                        {
+                            shareHandlerAdded = true;
+                            PGSdk.AddShareSuccessHandler(a => { MineGameControl.Instance.ShareCallBack(); });//分享完成方法
+                        }
                         MineGameControl.Instance.UtilShowShareImg("", null, ShareTextType.None, 0, 0, true);
 
                         DelayEventManager.Instance.DoSomeThing(1.0f, () =>

@@ -41,7 +41,7 @@ public class UIStart : ViewBase {
         if (StorageUtil.GetInt("FirstEnter") == 0)
         {
             StorageUtil.SetInt("FirstEnter", 1);
-            StorageUtil.SetInt("LoginFirstDay", DateTime.Now.DayOfYear);
+            StorageUtil.SetInt("LoginFirstDay", (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay));
 
         }
         else

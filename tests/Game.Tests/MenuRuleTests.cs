@@ -55,7 +55,7 @@ public class MenuRuleTests
         Support.DestroyView("BuyPanel");
         GlobalData.TodayIsLogingDic.Clear();
         GlobalData.LoginList.Clear();
-        int today = DateTime.Now.DayOfYear;
+        int today = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay);
         StorageUtil.SetInt("LoginFirstDay", today - firstDayAgo);
         StorageUtil.SetInt("LastLoginDay", today - lastDayAgo);
         return (UIBuyPanel)UIManager.Instance.OpenView("BuyPanel");
@@ -64,7 +64,7 @@ public class MenuRuleTests
     [Fact]
     public void TheSignInStreakGoesOnDayByDayAndStartsAgainWhenADayIsMissed()
     {
-        int today = DateTime.Now.DayOfYear;
+        int today = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay);
         Assert.Equal(2, SignInPanel(1, 1).GetLastDayCount());
         Assert.Equal(3, SignInPanel(2, 1).GetLastDayCount());
         Assert.Equal(today, StorageUtil.GetInt("LastLoginDay"));
