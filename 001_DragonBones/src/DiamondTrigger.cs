@@ -31,7 +31,7 @@ public class DiamondTrigger : MonoBehaviour
             Destroy(gameObject);
             // Destroy only takes effect at the end of the frame, so this update still runs after
             // it.
-            UIControlView.Instance.ChangeDiamondCount(GlobalData.diamond[1], GlobalData.diamond[2]);
+            UIControlView.Instance.ChangeDiamondCount(GlobalData.diamond[GlobalData.DIAMOND_FIRE], GlobalData.diamond[GlobalData.DIAMOND_WATER]);
         }
     }
 }

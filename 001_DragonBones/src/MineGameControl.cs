@@ -180,7 +180,7 @@ public class MineGameControl : MonoBehaviour
             }
         }
 
-        StorageUtil.SetInt("maxLevel", GlobalData.maxLevel);
+        StorageUtil.SetInt(GlobalData.MAX_LEVEL, GlobalData.maxLevel);
     }
     public void StartRemarkTime()
     {
@@ -757,7 +757,7 @@ public class MineGameControl : MonoBehaviour
 
         int power = 0;
         float tempPower = 0;
-        tempPower = tempTime * 1E-07f / 300f;
+        tempPower = tempTime * 1E-07f / GlobalData.ReCoverPowerTime;
 
         power = (int)tempPower;
         if (power < 0)
@@ -765,7 +765,7 @@ public class MineGameControl : MonoBehaviour
             power = 0;
         }
         float t = (1 - (tempPower - power));
-        NextPowerTime = (long)(300f * t);
+        NextPowerTime = (long)(GlobalData.ReCoverPowerTime * t);
         if (tempTime > 0)
         {
 
@@ -787,13 +787,13 @@ public class MineGameControl : MonoBehaviour
 
         int power = 0;
         float tempPower = 0;
-        tempPower = tempTime * 1E-07f / 300f;
+        tempPower = tempTime * 1E-07f / GlobalData.ReCoverPowerTime;
 
         power = (int)tempPower;
 
         float t = 1 - (tempPower - power);
 
-        NextPowerTime = (long)(300f * t);
+        NextPowerTime = (long)(GlobalData.ReCoverPowerTime * t);
 
         if (NextPowerTime > 0)
         {
@@ -950,10 +950,10 @@ public class MineGameControl : MonoBehaviour
     {
         switch (type)
         {
-            case 1:
+            case GlobalData.MODE_FIRE:
                 InitGame.Instance.FireJb.transform.SetParent(PlayerParent);
                 break;
-            case 2:
+            case GlobalData.MODE_WATER:
                 InitGame.Instance.IceJb.transform.SetParent(PlayerParent);
                 break;
             default:
@@ -1066,7 +1066,7 @@ public class MineGameControl : MonoBehaviour
         if (time > 0)
         {
 
-            time /= 10000000;
+            time /= TimeSpan.TicksPerSecond;
             m = time / 60;
             s = time % 60;
         }

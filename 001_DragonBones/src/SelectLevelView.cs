@@ -186,7 +186,7 @@ class SelectLevelView : ViewBase
             }
             else
             {
-                if (GlobalData.DefeatedCountDic.ContainsKey(index) && GlobalData.DefeatedCountDic[index] >= 3)
+                if (GlobalData.DefeatedCountDic.ContainsKey(index) && GlobalData.DefeatedCountDic[index] >= GlobalData.DefeatCount)
                 {
                     UIManager.Instance.OpenView("PledgeStarPanel");
                 }

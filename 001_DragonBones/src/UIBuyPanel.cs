@@ -598,7 +598,7 @@ public class UIBuyPanel : ViewBase
         {
             for (var i = 0; i < GlobalData.GoldMoney.Count; i++)
             {
-                if (i == 3)
+                if (i == GlobalData.NoADIndex)
                 {
                     PayForNoADItem();
                 }
@@ -735,9 +735,9 @@ public class UIBuyPanel : ViewBase
                 break;
             }
         }
-        if (incomeIndex == 3)
+        if (incomeIndex == GlobalData.NoADIndex)
         {
-            var payBtn = GoldBtnlist[3].transform.Find("Text").GetComponent<Text>();
+            var payBtn = GoldBtnlist[GlobalData.NoADIndex].transform.Find("Text").GetComponent<Text>();
             var btn = payBtn.transform.parent.GetComponent<Button>();
             btn.enabled = false;
             UIUtil.SetAlpha(btn.GetComponent<Image>(), 0);
@@ -900,7 +900,7 @@ public class UIBuyPanel : ViewBase
                 img.sprite = ResManager.Instance.LoadSprite("UIGoldIcon" + 0); //加载金币图片
                 img.SetNativeSize();
                 ShareObj.transform.Find("AddText/Text").GetComponent<Text>().text =
-                    50.ToString(); //获取金币数量
+                    GlobalData.ShareGame.ToString(); //获取金币数量
                 shareBtn = ShareObj.transform.Find("BuyBtn").GetComponent<Button>();
                 var shareText = shareBtn.transform.Find("Text").GetComponent<Text>();
                 shareText.text = LangUtil.GetText("GetFreePower");
@@ -945,13 +945,13 @@ public class UIBuyPanel : ViewBase
     /// </summary>
     public void ShareToGetPower() {
         if (GlobalData.GetPower == 0) {
-            GlobalData.GetPower = 50;
+            GlobalData.GetPower = GlobalData.ShareGame;
             ZJFramework.StorageUtil.SetString("Today", DateTime.Now.ToString("yy-MM-dd"));
             GetFreePower(shareBtn.gameObject, () =>
             {
                 UIManager.Instance.CloseView("BuyPanel");
                 MineGameControl.Instance.ShowTools(MineGameControl.Instance.gameObject,MineGameControl.ToolsType.InSelect);
-                MineGameControl.Instance.ChangeGold(50);
+                MineGameControl.Instance.ChangeGold(GlobalData.ShareGame);
             });
         }
     }
@@ -967,7 +967,7 @@ public class UIBuyPanel : ViewBase
                 img.sprite = ResManager.Instance.LoadSprite("UIGoldIcon" + 0); //加载金币图片
                 img.SetNativeSize();
                 GoodObj.transform.Find("AddText/Text").GetComponent<Text>().text =
-                    50.ToString(); //获取金币数量
+                    GlobalData.LikeGame.ToString(); //获取金币数量
                 likeBtn = GoodObj.transform.Find("BuyBtn").GetComponent<Button>();
                 var likeTextB = likeBtn.transform.Find("Text").GetComponent<Text>();
                 likeTextB.text = LangUtil.GetText("LikeGame");
@@ -988,7 +988,7 @@ public class UIBuyPanel : ViewBase
                         DelayEventManager.Instance.DoSomeThing(1.0f, () => {
                             MineGameControl.Instance.OtherAnim("GoldImg", likeBtn.gameObject, MineGameControl.Instance.GoldImg.transform.position,
                                 () => {
-                                GlobalData.RemainGold += 50;
+                                GlobalData.RemainGold += GlobalData.LikeGame;
                                 MineGameControl.Instance.SetCount("MineGold", GlobalData.RemainGold);//给用户钱
                                 MineGameControl.Instance.ShowGoldData(MineGameControl.Instance.ToolsGold);
                                     //已经好评了再次点击显示免费金币

@@ -87,7 +87,7 @@ internal class UIControlView : ViewBase
 
         FireDiamondCount = FindGO("StarCount/Diamond/FireDiamond/Text").GetComponent<Text>();
 
-        int newNum = StorageUtil.GetInt("newHandFinish");
+        int newNum = StorageUtil.GetInt(GlobalData.NEW_HAND_FINISH);
 
         if(newNum  > 0)
         {
@@ -104,7 +104,7 @@ internal class UIControlView : ViewBase
         SwitchState();
         MineGameControl.Instance.StartCountDown = true;
         UIUtil.SetColor(CountDown, 176f, 83f, 83f);
-        int newNum = StorageUtil.GetInt("newHandFinish");
+        int newNum = StorageUtil.GetInt(GlobalData.NEW_HAND_FINISH);
 
         if (newNum == 0)
         {
@@ -175,9 +175,9 @@ internal class UIControlView : ViewBase
     private void SwitchState()
     {
 
-        fireState.SetActive(GlobalData.curMode == 1);
+        fireState.SetActive(GlobalData.curMode == GlobalData.MODE_FIRE);
 
-        waterState.SetActive(GlobalData.curMode == 2);
+        waterState.SetActive(GlobalData.curMode == GlobalData.MODE_WATER);
 
         StateBtnChange();
     }
@@ -190,7 +190,7 @@ internal class UIControlView : ViewBase
 
         switch (GlobalData.curMode)
         {
-            case 1:
+            case GlobalData.MODE_FIRE:
                 ButtonFire.SetActive(false);
                 ButtonWater.SetActive(true);
                 MineGameControl.Instance.BtnClickAnim(fireState.gameObject, () => {
@@ -200,7 +200,7 @@ internal class UIControlView : ViewBase
                 MineGameControl.Instance.BtnSmaller(ButtonWater);
 
                 break;
-            case 2:
+            case GlobalData.MODE_WATER:
                 ButtonFire.SetActive(true);
                 ButtonWater.SetActive(false);
 

@@ -173,9 +173,9 @@ internal class UIDeadView : ViewBase
 
     private void ShowGold()
     {
-        IceDiamond.text = GlobalData.diamond[2].ToString();
+        IceDiamond.text = GlobalData.diamond[GlobalData.DIAMOND_WATER].ToString();
 
-        FireDiamond.text = GlobalData.diamond[1].ToString();
+        FireDiamond.text = GlobalData.diamond[GlobalData.DIAMOND_FIRE].ToString();
 
         int star = GlobalData.LevelStar;
 

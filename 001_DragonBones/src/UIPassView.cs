@@ -122,8 +122,8 @@ internal class UIPassView : ViewBase
         if (GlobalData.nowLevel > 0)
             tween1.OnComplete(() =>
             {
-                RotateNum(diamondFireText.gameObject, fireTwoText.gameObject, GlobalData.diamond[1]);
-                RotateNum(diamondWaterText.gameObject, waterTwoText.gameObject, GlobalData.diamond[2]);
+                RotateNum(diamondFireText.gameObject, fireTwoText.gameObject, GlobalData.diamond[GlobalData.DIAMOND_FIRE]);
+                RotateNum(diamondWaterText.gameObject, waterTwoText.gameObject, GlobalData.diamond[GlobalData.DIAMOND_WATER]);
 
                 for (var i = 0; i < 3; i++)
                 {
@@ -335,7 +335,7 @@ internal class UIPassView : ViewBase
     {
         var str = string.Format(LangUtil.GetText("NowLevel"), GlobalData.nowLevel);
         MineGameControl.Instance.UtilShowShareImg(str, null, ShareTextType.None
-            , GlobalData.diamond[2], GlobalData.diamond[1], false);
+            , GlobalData.diamond[GlobalData.DIAMOND_WATER], GlobalData.diamond[GlobalData.DIAMOND_FIRE], false);
     }
 
 

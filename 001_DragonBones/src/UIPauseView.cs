@@ -58,8 +58,8 @@ internal class UIPauseView : ViewBase
         MusicTextControl(AudioManager.Instance.IsMute);
 
         //设置钻石数
-        diamondFire.text = GlobalData.diamond[1].ToString();
-        diamondWater.text = GlobalData.diamond[2].ToString();
+        diamondFire.text = GlobalData.diamond[GlobalData.DIAMOND_FIRE].ToString();
+        diamondWater.text = GlobalData.diamond[GlobalData.DIAMOND_WATER].ToString();
         MineGameControl.Instance.ShowTools(GO, MineGameControl.ToolsType.InPause);
         var mapName = string.Format(LangUtil.GetText("NowLevel"), GlobalData.nowLevel);
         Title.text = mapName;
@@ -87,7 +87,7 @@ internal class UIPauseView : ViewBase
                 {
                     if (!GlobalData.PassLevelId.Contains(GlobalData.nowLevel) &&
                         GlobalData.DefeatedCountDic.ContainsKey(GlobalData.nowLevel) &&
-                        GlobalData.DefeatedCountDic[GlobalData.nowLevel] >= 3)
+                        GlobalData.DefeatedCountDic[GlobalData.nowLevel] >= GlobalData.DefeatCount)
                     {
                         UIManager.Instance.OpenView("PledgeStarPanel");
                         UIManager.Instance.CloseView("UIPause");

@@ -78,7 +78,7 @@ public class UIStart : ViewBase {
         //发布的时候加载
 
         ResManager.Instance.LoadPrefab("Mountain");
-        int flag = StorageUtil.GetInt("newHandFinish");
+        int flag = StorageUtil.GetInt(GlobalData.NEW_HAND_FINISH);
         if (flag == 1)
         {
             UIManager.Instance.OpenView(UIName.SelectLevel);
@@ -96,7 +96,7 @@ public class UIStart : ViewBase {
             GlobalData.RemainGold =GlobalData.InitGold;
             MineGameControl.Instance.SetCount("MineGold",GlobalData.RemainGold);
             InitGame.Instance.LoadLevel(1, false);
-            StorageUtil.SetInt("newHandFinish", 1);
+            StorageUtil.SetInt(GlobalData.NEW_HAND_FINISH, 1);
         }
         UIManager.Instance.DestroyView("StartBg");
     }
@@ -172,19 +172,19 @@ public class UIStart : ViewBase {
         GlobalData.LoginWatchADGold = int.Parse(TableManager.Instance.GetData("GameData", "LoginWatchAD", "Values"));
 
 
-        int localMax = StorageUtil.GetInt("maxLevel");
+        int localMax = StorageUtil.GetInt(GlobalData.MAX_LEVEL);
         //需要的最大解锁的数量
         if (localMax < GlobalData.InitUnlockLevelCount)
         {
             localMax = GlobalData.InitUnlockLevelCount;
-            StorageUtil.SetInt("maxLevel", GlobalData.InitUnlockLevelCount);
+            StorageUtil.SetInt(GlobalData.MAX_LEVEL, GlobalData.InitUnlockLevelCount);
         }
 
         if (localMax > GlobalData.InitUnlockLevelCount)
         {
-            if ((localMax % 4) > 0)
+            if ((localMax % GlobalData.UnlockCount) > 0)
             {
-                localMax = (localMax / 4 + 1) * 4;
+                localMax = (localMax / GlobalData.UnlockCount + 1) * GlobalData.UnlockCount;
             }
 
 
@@ -194,7 +194,7 @@ public class UIStart : ViewBase {
 
         //游戏等级的数据
 
-        string json = StorageUtil.GetString("levelData");
+        string json = StorageUtil.GetString(GlobalData.LEVEL_DATA);
         if (json != string.Empty)
         {
             object objList = JsonFx.Serialization.JsonReader.Deserialize<object>(json);
@@ -302,14 +302,14 @@ public class UIStart : ViewBase {
             GlobalData.BuyGoldHandlerDic.Add(GlobalData.BuyGoldDic["BuyGoldKey" + i], int.Parse(GlobalData.GoldCount[i]));
         }
 
-        GlobalData.PassPowerList.Add(0);
-        GlobalData.PassPowerList.Add(1);
-        GlobalData.PassPowerList.Add(3);
+        GlobalData.PassPowerList.Add(GlobalData.OnePower);
+        GlobalData.PassPowerList.Add(GlobalData.TwoPower);
+        GlobalData.PassPowerList.Add(GlobalData.ThreePower);
 
 
-        GlobalData.PassGoldList.Add(1);
-        GlobalData.PassGoldList.Add(2);
-        GlobalData.PassGoldList.Add(5);
+        GlobalData.PassGoldList.Add(GlobalData.OneStar);
+        GlobalData.PassGoldList.Add(GlobalData.TwoStar);
+        GlobalData.PassGoldList.Add(GlobalData.ThreeStar);
 
 
         MineGameControl.Instance.LoadTools();
