@@ -202,7 +202,7 @@ public class GuideControl : MonoBehaviour
     {
         // step is 1-based and must lie between 1 and the number of Teach children. For example,
         // step 2 shows teachPanel[1], hides teachPanel[0] and reads text key "Teach2".
-        teachPanel[step - 1].gameObject.SetActive(true);
+        teachPanel[step - 1].SetActive(true);
         if (step > 1)
         {
             teachPanel[step - 2].SetActive(false);

@@ -341,7 +341,7 @@ public class MineGameControl : MonoBehaviour
 
         if (MarkCount < 0)
         {
-            ToolsBgBtn.GetComponent<Button>().enabled = false;
+            ToolsBgBtn.enabled = false;
             StarImg.transform.GetComponent<GameIconControl>().Stop();
             return;
         }
@@ -355,7 +355,7 @@ public class MineGameControl : MonoBehaviour
 
         if (GlobalData.StarCount >= GlobalData.StarRewardDic[MarkCount].starCount)
         {
-            ToolsBgBtn.GetComponent<Button>().enabled = true;
+            ToolsBgBtn.enabled = true;
             ToolsBg.GetComponent<ObjectJump>().enabled = true;
             if (!IconControl.IsJumping)
             {
@@ -611,11 +611,10 @@ public class MineGameControl : MonoBehaviour
         if (ScrollViewController.Instance != null)
         {
             int pageIndex = GlobalData.nowLevel / 8;
-            int p = pageIndex;
-            if (p < ScrollViewController.Instance.pageArray.Count)
+            if (pageIndex < ScrollViewController.Instance.pageArray.Count)
             {
-                ScrollViewController.Instance.targethorizontal = ScrollViewController.Instance.pageArray[p];
-                ScrollViewController.Instance.TurnToPageIndex(p);
+                ScrollViewController.Instance.targethorizontal = ScrollViewController.Instance.pageArray[pageIndex];
+                ScrollViewController.Instance.TurnToPageIndex(pageIndex);
             }
 
         }
@@ -653,14 +652,12 @@ public class MineGameControl : MonoBehaviour
     }
     public float GetCount(string name)
     {
-        float count = StorageUtil.GetFloat(name);
-        return count;
+        return StorageUtil.GetFloat(name);
     }
 
     public string WatchAdDate()
     {
-        string s = DateTime.Now.Date.ToString("yy-MM-dd");
-        return s;
+        return DateTime.Now.Date.ToString("yy-MM-dd");
     }
 
     public void RemarkWatchCount()
@@ -874,7 +871,7 @@ public class MineGameControl : MonoBehaviour
         var tween = go.transform.DOScale(Vector3.one, 0.1f).SetEase(Ease.InOutQuad);
         tween.OnComplete(() =>
         {
-            halo.gameObject.SetActive(false);
+            halo.SetActive(false);
             todo();
         });
     }
@@ -935,8 +932,7 @@ public class MineGameControl : MonoBehaviour
     }
     public string GameDateKey()
     {
-        string now = DateTime.Now.ToString("yy_MM_dd");
-        return now;
+        return DateTime.Now.ToString("yy_MM_dd");
     }
 
     public int ShowRemainPower(Text text)

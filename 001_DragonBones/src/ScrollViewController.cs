@@ -93,7 +93,7 @@ public class ScrollViewController : MonoBehaviour,IBeginDragHandler,IEndDragHand
         }
         SetPointSize(points.Count, parent.transform);
         // The dot row is left inactive after setup, whatever the page count.
-        parent.gameObject.SetActive(false);
+        parent.SetActive(false);
         JumpToChapter();
     }
     public void JumpToChapter()

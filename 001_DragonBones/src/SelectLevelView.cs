@@ -152,7 +152,7 @@ class SelectLevelView : ViewBase
 
         //关卡数
         Text levelText = item.transform.Find("LevelText").GetComponent<Text>();
-        levelText.text = (j + p * 8 + 1).ToString();
+        levelText.text = index.ToString();
         bool unlock = index <= GlobalData.maxLevel;
         var icon = item.transform.Find("Lock").gameObject;
         icon.SetActive(!unlock);
@@ -230,7 +230,7 @@ class SelectLevelView : ViewBase
     {
         for (int i = 1; i < 4; i++)
         {
-            star.transform.Find("StarContainer/Star" + i).gameObject.SetActive(i <= star2 ? true : false);
+            star.transform.Find("StarContainer/Star" + i).gameObject.SetActive(i <= star2);
         }
 
         if ((GlobalData.save.ContainsKey(index) && !GlobalData.PassLevelId.Contains(index) || UnlockPassLevel))
@@ -385,14 +385,13 @@ class SelectLevelView : ViewBase
 
     public void MusicImgControl()
     {
-        Image voiceImg = VoiceImg.GetComponent<Image>();
         if (AudioManager.Instance.IsMute)
         {
-            voiceImg.sprite = ResManager.Instance.LoadSprite("UIVoice2");
+            VoiceImg.sprite = ResManager.Instance.LoadSprite("UIVoice2");
         }
         else
         {
-            voiceImg.sprite = ResManager.Instance.LoadSprite("UIVoice1");
+            VoiceImg.sprite = ResManager.Instance.LoadSprite("UIVoice1");
         }
     }
 
@@ -431,7 +430,7 @@ class SelectLevelView : ViewBase
         }
         else if (star > 0)
         {
-            MineGameControl.Instance.OtherAnim("StarImg", starImg.gameObject, Item.transform.position, () =>
+            MineGameControl.Instance.OtherAnim("StarImg", starImg, Item.transform.position, () =>
             {
                 MineGameControl.Instance.EnlargeStarAnim(parent, halo, () =>
                 {
@@ -441,7 +440,7 @@ class SelectLevelView : ViewBase
         }
         else if (gold > 0)
         {
-            MineGameControl.Instance.OtherAnim("GoldImg", goldImg.gameObject, Item.transform.position, () =>
+            MineGameControl.Instance.OtherAnim("GoldImg", goldImg, Item.transform.position, () =>
             {
                 MineGameControl.Instance.EnlargeStarAnim(parent, halo, () =>
                 {

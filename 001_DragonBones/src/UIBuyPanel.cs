@@ -142,8 +142,7 @@ public class UIBuyPanel : ViewBase
         {
             if (day == 2)
             {
-                int toda = Today();
-                StorageUtil.SetInt("LastLoginDay", toda);
+                StorageUtil.SetInt("LastLoginDay", Today());
                 lastDayCount = 2;
             }
 
@@ -159,8 +158,7 @@ public class UIBuyPanel : ViewBase
                 }
                 else
                 {
-                    int toda = Today();
-                    StorageUtil.SetInt("LoginFirstDay", toda);
+                    StorageUtil.SetInt("LoginFirstDay", Today());
                     lastDayCount = 1;
                     GlobalData.LoginList.Clear();
                     SaveLoginListData();
@@ -563,14 +561,14 @@ public class UIBuyPanel : ViewBase
         switch (type)
         {
             case PanelType.Store:
-                _titlePanel.gameObject.SetActive(false);
-                _titleObj.gameObject.SetActive(true);
+                _titlePanel.SetActive(false);
+                _titleObj.SetActive(true);
                 MineGameControl.Instance.PanelDownAnim(_titleObj, _objPos, _objTargetPos.transform.position, 0.5f,
                     Ease.OutElastic, () => { });
                 break;
             case PanelType.Login:
                 _titleObj.SetActive(false);
-                _titlePanel.gameObject.SetActive(true);
+                _titlePanel.SetActive(true);
                 _titlePanel.transform.Find("Title").GetComponent<Text>().text = LangUtil.GetText("LastLogin");
                 MineGameControl.Instance.PanelDownAnim(_titlePanel, _panelPos, _panelTargetPos.transform.position, 0.5f,
                     Ease.OutElastic, () => { });
@@ -588,7 +586,7 @@ public class UIBuyPanel : ViewBase
         Title.text = LangUtil.GetText("BuyGold");
         if (GoldPanel.Count > 0)
         {
-            for (var i = 0; i < GoldPanel.Count; i++) GoldPanel[i].gameObject.SetActive(true);
+            for (var i = 0; i < GoldPanel.Count; i++) GoldPanel[i].SetActive(true);
             //限时免费领体力和限时免费领取金币只加一次
             WatchAdGetGold();
             ShareGetGold();
@@ -689,7 +687,7 @@ public class UIBuyPanel : ViewBase
             payBtn.font = Font.CreateDynamicFontFromOSFont("Arial", 35);
             payBtn.text = LangUtil.GetText("IsNoAD");
             payBtn.fontSize = 35;
-            logo.gameObject.SetActive(false);
+            logo.SetActive(false);
             shareBtn.enabled = false;
             payBtn.alignment = TextAnchor.MiddleCenter;
             payBtn.transform.localPosition = Vector3.zero;
@@ -742,7 +740,7 @@ public class UIBuyPanel : ViewBase
             btn.enabled = false;
             UIUtil.SetAlpha(btn.GetComponent<Image>(), 0);
             var logo = payBtn.transform.parent.transform.Find("Logo").gameObject;
-            logo.gameObject.SetActive(false);
+            logo.SetActive(false);
             shareBtn.enabled = false;
             payBtn.font = Font.CreateDynamicFontFromOSFont("Arial", 35);
             payBtn.text = LangUtil.GetText("IsNoAD");
@@ -775,7 +773,7 @@ public class UIBuyPanel : ViewBase
         Title.text = LangUtil.GetText("BuyPower");
         if (PowerPanel.Count > 0)
         {
-            for (var i = 0; i < PowerPanel.Count; i++) PowerPanel[i].gameObject.SetActive(true);
+            for (var i = 0; i < PowerPanel.Count; i++) PowerPanel[i].SetActive(true);
             return;
         }
 

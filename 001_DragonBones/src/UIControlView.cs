@@ -146,14 +146,14 @@ internal class UIControlView : ViewBase
     {
         UpPlayer = true;
 
-        MineGameControl.Instance.BtnDown(UpImg.gameObject);
+        MineGameControl.Instance.BtnDown(UpImg);
 
     }
 
     public void UpBtnExit(GameObject go)
     {
         UpPlayer = false;
-        MineGameControl.Instance.BtnExit(UpImg.gameObject);
+        MineGameControl.Instance.BtnExit(UpImg);
 
     }
     private void StateBtnClick(GameObject go)
@@ -193,7 +193,7 @@ internal class UIControlView : ViewBase
             case GlobalData.MODE_FIRE:
                 ButtonFire.SetActive(false);
                 ButtonWater.SetActive(true);
-                MineGameControl.Instance.BtnClickAnim(fireState.gameObject, () => {
+                MineGameControl.Instance.BtnClickAnim(fireState, () => {
 
                 }, 0.1f);
 
@@ -204,7 +204,7 @@ internal class UIControlView : ViewBase
                 ButtonFire.SetActive(true);
                 ButtonWater.SetActive(false);
 
-                MineGameControl.Instance.BtnClickAnim(waterState.gameObject, () => {
+                MineGameControl.Instance.BtnClickAnim(waterState, () => {
 
                 }, .1f);
 

@@ -65,7 +65,7 @@ internal class UIPassView : ViewBase
         //返回首页的按钮
         BackMainBtn.GetComponent<Button>().onClick.AddListener(() =>
         {
-            MineGameControl.Instance.BtnClickAnim(BackMainBtn.gameObject, BackToSelect);
+            MineGameControl.Instance.BtnClickAnim(BackMainBtn, BackToSelect);
         });
 
         InitPos = bgPanel.transform.Find("DiamondNormal/InitPos").transform.localPosition;

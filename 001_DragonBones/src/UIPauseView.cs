@@ -76,7 +76,7 @@ internal class UIPauseView : ViewBase
 
     public void RestartGame(GameObject a)
     {
-        MineGameControl.Instance.BtnClickAnim(restartBtn.gameObject, () =>
+        MineGameControl.Instance.BtnClickAnim(restartBtn, () =>
         {
             if (MineGameControl.Instance.Showing)
                 return;

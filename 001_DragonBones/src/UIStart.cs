@@ -73,7 +73,7 @@ public class UIStart : ViewBase {
     {
         IsFirstEnter();
 
-        GameObject bg = GameObject.Find("GameBg").gameObject;
+        GameObject bg = GameObject.Find("GameBg");
         bg.SetActive(false);
         //发布的时候加载
 

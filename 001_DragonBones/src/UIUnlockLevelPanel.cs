@@ -17,8 +17,8 @@ public class UIUnlockLevelPanel : ViewBase
     public override void InitUI(GameObject go)
     {
         base.InitUI(go);
-        CloseBtn = FindGO("Btn/PassBtn").gameObject.GetComponent<Button>();
-        UnlockBtn = FindGO("Btn/ContineBtn").gameObject.GetComponent<Button>();
+        CloseBtn = FindGO("Btn/PassBtn").GetComponent<Button>();
+        UnlockBtn = FindGO("Btn/ContineBtn").GetComponent<Button>();
         CloseBtn.onClick.AddListener(() =>
         {
             MineGameControl.Instance.BtnClickAnim(CloseBtn.gameObject, ClosePanel, 0.1f);
