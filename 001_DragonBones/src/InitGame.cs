@@ -203,13 +203,13 @@ public class InitGame : MonoBehaviour {
         // Only direct children of the level root are scanned; nested objects are not matched.
         for (int i = 0; i < scene.transform.childCount; i++)
         {
-            GameObject word = scene.transform.GetChild(i).gameObject;
-            if (word.name.Contains("Diamond"))
+            GameObject child = scene.transform.GetChild(i).gameObject;
+            if (child.name.Contains("Diamond"))
             {
-                BoxCollider2D bottomCollier = word.GetComponent<BoxCollider2D>();
-                Vector3 scale = bottomCollier.size;
+                BoxCollider2D bottomCollier = child.GetComponent<BoxCollider2D>();
+                Vector3 size = bottomCollier.size;
                 // Keeps each diamond collider's width and sets its height to 2.
-                bottomCollier.size = new Vector2(scale.x, 2);
+                bottomCollier.size = new Vector2(size.x, 2);
             }
         }
     }
@@ -221,12 +221,12 @@ public class InitGame : MonoBehaviour {
         print(scene.name);
         for (int i = 0; i < scene.transform.childCount; i++)
         {
-            GameObject word = scene.transform.GetChild(i).gameObject;
-            if (word.name.Contains("Door"))
+            GameObject child = scene.transform.GetChild(i).gameObject;
+            if (child.name.Contains("Door"))
             {
-                Vector3 pos = word.transform.position;
+                Vector3 pos = child.transform.position;
                 // Sets an absolute depth of 20, whatever the door's original z was.
-                word.transform.position = new Vector3(pos.x, pos.y, 20);
+                child.transform.position = new Vector3(pos.x, pos.y, 20);
             }
         }
     }
@@ -237,11 +237,11 @@ public class InitGame : MonoBehaviour {
         print(scene.name);
         for (int i = 0; i < scene.transform.childCount; i++)
         {
-            GameObject word = scene.transform.GetChild(i).gameObject;
-            if (word.name.Contains("WindYellow"))
+            GameObject child = scene.transform.GetChild(i).gameObject;
+            if (child.name.Contains("WindYellow"))
             {
-                Vector3 pos = word.transform.position;
-                word.transform.position = new Vector3(pos.x, pos.y, pos.z + GlobalData.ZAddCount);
+                Vector3 pos = child.transform.position;
+                child.transform.position = new Vector3(pos.x, pos.y, pos.z + GlobalData.ZAddCount);
             }
         }
     }

@@ -722,12 +722,12 @@ public class MineGameControl : MonoBehaviour
     }
     public void BackToGame()
     {
-        int tempGold = (int)GetCount("MinePower");
-        if (tempGold < GlobalData.InitPower)
+        int tempPower = (int)GetCount("MinePower");
+        if (tempPower < GlobalData.InitPower)
         {
-            if (tempGold + GetPower() > GlobalData.InitPower)
+            if (tempPower + GetPower() > GlobalData.InitPower)
             {
-                int diff = GlobalData.InitPower - tempGold;
+                int diff = GlobalData.InitPower - tempPower;
                 ChangePower(diff);
             }
             else
@@ -961,12 +961,12 @@ public class MineGameControl : MonoBehaviour
     {
         Image icon = RecommonBtn.transform.Find("gameIcon").GetComponent<Image>();
         Text getPowerText = RecommonBtn.transform.Find("gameText").GetComponent<Text>();
-        var iosData = PGAdManager.GetLocalAds();
-        if (iosData != null)
+        var localAd = PGAdManager.GetLocalAds();
+        if (localAd != null)
         {
-            AsyncImageDownload.GetInstance().SetAsyncImage(iosData.iconUrl, icon);
-            getPowerText.text = iosData.desc;
-            _jumpUrl = iosData.jumpUrl;
+            AsyncImageDownload.GetInstance().SetAsyncImage(localAd.iconUrl, icon);
+            getPowerText.text = localAd.desc;
+            _jumpUrl = localAd.jumpUrl;
             RecommonBtn.gameObject.SetActive(true);
         }
         else

@@ -226,16 +226,16 @@ class SelectLevelView : ViewBase
         });
     }
 
-    public void SetStar(GameObject star, int star2, int index = 0)
+    public void SetStar(GameObject item, int starCount, int index = 0)
     {
         for (int i = 1; i < 4; i++)
         {
-            star.transform.Find("StarContainer/Star" + i).gameObject.SetActive(i <= star2);
+            item.transform.Find("StarContainer/Star" + i).gameObject.SetActive(i <= starCount);
         }
 
         if ((GlobalData.save.ContainsKey(index) && !GlobalData.PassLevelId.Contains(index) || UnlockPassLevel))
         {
-            star.transform.Find("StarContainer").gameObject.SetActive(true);
+            item.transform.Find("StarContainer").gameObject.SetActive(true);
 
             if (UnlockPassLevel)
             {

@@ -440,18 +440,18 @@ public class UIBuyPanel : ViewBase
     }
     private int CalculateGetGold()
     {
-        var getGoldindex = 0;
+        var gold = 0;
         if (HaveNoLogin())
         {
-            getGoldindex = GlobalData.LoginDic[1];
-            return getGoldindex;
+            gold = GlobalData.LoginDic[1];
+            return gold;
         }
         for (var i = 1; _maxLoginIndex + i < lastDayCount + 1; i++)
         {
-            getGoldindex += GlobalData.LoginDic[_maxLoginIndex + i];
+            gold += GlobalData.LoginDic[_maxLoginIndex + i];
             
         }
-        return getGoldindex;
+        return gold;
     }
     /// <summary>
     ///     保存签到任务数据
@@ -659,8 +659,8 @@ public class UIBuyPanel : ViewBase
         img.SetNativeSize();
         obj.transform.Find("AddText").gameObject.SetActive(false);
         shareBtn = obj.transform.Find("BuyBtn").GetComponent<Button>();
-        var payBtn = shareBtn.transform.Find("Text").GetComponent<Text>();
-        payBtn.text = LangUtil.GetText("NoADMoney");
+        var payText = shareBtn.transform.Find("Text").GetComponent<Text>();
+        payText.text = LangUtil.GetText("NoADMoney");
         UIUtil.SetParent(obj, Content.gameObject);
         MineGameControl.Instance.ScrollToLeft = true; //用来滑动容器
         var logo = shareBtn.transform.Find("Logo").gameObject;
@@ -684,13 +684,13 @@ public class UIBuyPanel : ViewBase
         {
             //买过取消广告情况
             UIUtil.SetAlpha(shareBtn.GetComponent<Image>(),0);
-            payBtn.font = Font.CreateDynamicFontFromOSFont("Arial", 35);
-            payBtn.text = LangUtil.GetText("IsNoAD");
-            payBtn.fontSize = 35;
+            payText.font = Font.CreateDynamicFontFromOSFont("Arial", 35);
+            payText.text = LangUtil.GetText("IsNoAD");
+            payText.fontSize = 35;
             logo.SetActive(false);
             shareBtn.enabled = false;
-            payBtn.alignment = TextAnchor.MiddleCenter;
-            payBtn.transform.localPosition = Vector3.zero;
+            payText.alignment = TextAnchor.MiddleCenter;
+            payText.transform.localPosition = Vector3.zero;
         }
         shareBtn.onClick.AddListener(() =>
         {
@@ -717,15 +717,14 @@ public class UIBuyPanel : ViewBase
     /// <summary>
     /// 充值回调方法
     /// </summary>
-    /// <param name="callback">Purchased product identifier.</param>
-    public void BuyGoldHandler(string callback)
+    /// <param name="productId">Purchased product identifier.</param>
+    public void BuyGoldHandler(string productId)
     {
-        var buyId = callback;
-        Debug.Log("回调的商品ID是：" + callback);
+        Debug.Log("回调的商品ID是：" + productId);
         var incomeIndex = -1;
         for (var i = 0; i < GlobalData.BuyGoldHandlerDic.Count; i++)
         {
-            if (buyId == GlobalData.BuyGoldDic["BuyGoldKey" + i])
+            if (productId == GlobalData.BuyGoldDic["BuyGoldKey" + i])
             {
                 incomeIndex = i;
                 
@@ -735,18 +734,18 @@ public class UIBuyPanel : ViewBase
         }
         if (incomeIndex == GlobalData.NoADIndex)
         {
-            var payBtn = GoldBtnlist[GlobalData.NoADIndex].transform.Find("Text").GetComponent<Text>();
-            var btn = payBtn.transform.parent.GetComponent<Button>();
+            var payText = GoldBtnlist[GlobalData.NoADIndex].transform.Find("Text").GetComponent<Text>();
+            var btn = payText.transform.parent.GetComponent<Button>();
             btn.enabled = false;
             UIUtil.SetAlpha(btn.GetComponent<Image>(), 0);
-            var logo = payBtn.transform.parent.transform.Find("Logo").gameObject;
+            var logo = payText.transform.parent.transform.Find("Logo").gameObject;
             logo.SetActive(false);
             shareBtn.enabled = false;
-            payBtn.font = Font.CreateDynamicFontFromOSFont("Arial", 35);
-            payBtn.text = LangUtil.GetText("IsNoAD");
-            payBtn.fontSize = 35;
-            payBtn.alignment = TextAnchor.MiddleCenter;
-            payBtn.transform.localPosition = Vector3.zero;
+            payText.font = Font.CreateDynamicFontFromOSFont("Arial", 35);
+            payText.text = LangUtil.GetText("IsNoAD");
+            payText.fontSize = 35;
+            payText.alignment = TextAnchor.MiddleCenter;
+            payText.transform.localPosition = Vector3.zero;
             CloseAllInterstitial();
             return;
         }
@@ -758,7 +757,7 @@ public class UIBuyPanel : ViewBase
                 .OtherAnim("GoldImg", GoldBtnlist[incomeIndex].gameObject,
                     MineGameControl.Instance.GoldImg.transform.position,
                     () => {
-                        GlobalData.RemainGold += GlobalData.BuyGoldHandlerDic[buyId];
+                        GlobalData.RemainGold += GlobalData.BuyGoldHandlerDic[productId];
                         MineGameControl.Instance.SetCount("MineGold", GlobalData.RemainGold);
                         MineGameControl.Instance.ShowGoldData(MineGameControl.Instance.ToolsGold);
                     });

@@ -208,9 +208,9 @@ internal class UIDeadView : ViewBase
             if (GlobalData.RemainPower < 3 && GlobalData.CurrentGameIndex != 1)
             {
 
-                UIBuyPanel Guide = UIManager.Instance.OpenView("BuyPanel") as UIBuyPanel;
+                UIBuyPanel buyPanel = UIManager.Instance.OpenView("BuyPanel") as UIBuyPanel;
 
-                Guide.ShowPanel(UIBuyPanel.BuyType.Power);
+                buyPanel.ShowPanel(UIBuyPanel.BuyType.Power);
 
             }
             else
