@@ -1,4 +1,4 @@
-// Jobs J1-J11: the start program as a player uses it, on a fresh data folder each.
+// Menu jobs: the start program as a player uses it, on a fresh data folder each.
 using System;
 using Xunit;
 using static Support;
@@ -8,7 +8,7 @@ public class MenuJobTests
     static string Item(int page, int n) => string.Format(LevelItem, page, n);
 
     [Fact]
-    public void J1_BootShowsTheStartScreenWithMusicAndLogsTheEntry()
+    public void BootShowsTheStartScreenWithMusicAndLogsTheEntry()
     {
         string output = Play("screen\n");
         string screen = LastScreen(output);
@@ -20,7 +20,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J2_FirstStartPlaysLevelOneWithTheGuideAndLaterStartsOpenTheMenuWithSignIn()
+    public void FirstStartPlaysLevelOneWithTheGuideAndLaterStartsOpenTheMenuWithSignIn()
     {
         string data = NewDataPath();
         string first = Play(Start + "screen\n", data);
@@ -36,7 +36,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J3_DraggingTurnsTheChapterAndALevelCostsThreePower()
+    public void DraggingTurnsTheChapterAndALevelCostsThreePower()
     {
         string data = NewDataPath();
         string output = Play(FirstLevelPassed + "drag /UI/GAME/UISelectLevel/ScrollView 0.3\nwait 1\nscreen\n"
@@ -54,7 +54,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J4_PowerComesBackWhileAwayANewDayReopensTheMenuAndTheToolBarComesBackAfterEachPanel()
+    public void PowerComesBackWhileAwayANewDayReopensTheMenuAndTheToolBarComesBackAfterEachPanel()
     {
         string data = NewDataPath();
         Play(FirstLevelPassed + "tap " + Item(1, 2) + "\nwait 2\n", data);
@@ -81,7 +81,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J5_GoldUnlocksTheNextLevelsAndPlaysTheFirst()
+    public void GoldUnlocksTheNextLevelsAndPlaysTheFirst()
     {
         string output = Play(FirstLevelPassed + "tap /UI/GAME/UISelectLevel/Arrow/RightArrow\nwait 1\ntap " + Item(2, 1) + "\nwait 1\nscreen\n"
             + "tap /UI/GAME/UnlockLevelPanel/Btn/ContineBtn\nwait 2\n");
@@ -91,7 +91,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J6_TheShopAsksThePaymentSdkAndSellsPowerForGold()
+    public void TheShopAsksThePaymentSdkAndSellsPowerForGold()
     {
         string output = Play(FirstLevelPassed
             + "tap /UI/GAME/UISelectLevel/ToolsObj(Clone)/GameObject/Gold/Bg/AddBtn\nwait 1\n"
@@ -107,7 +107,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J7_SigningInWithAnAdReadyOffersMoreGoldAndGivingUpTakesTheDaysGold()
+    public void SigningInWithAnAdReadyOffersMoreGoldAndGivingUpTakesTheDaysGold()
     {
         string data = Returning();
         string output = Play(Start + "wait 3\ntap /UI/GAME/BuyPanel/Login/LoginBtn\nwait 1\nscreen\ntap /UI/GAME/UITipsPanel/Btn/PassBtn\nwait 2\n", data);
@@ -121,7 +121,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J8_StarRewardsPayGoldAndMoveToTheNextTarget()
+    public void StarRewardsPayGoldAndMoveToTheNextTarget()
     {
         string data = NewDataPath();
         string screen = LastScreen(Play(FirstLevelPassed + "tap /UI/GAME/UISelectLevel/ToolsObj(Clone)/GameObject/Star/Bg/AddBtn\nwait 1\nscreen\n"
@@ -134,7 +134,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J10_DeleteFinishesQSwitchesAndEscapeTwiceQuits()
+    public void DeleteFinishesQSwitchesAndEscapeTwiceQuits()
     {
         string output = Play(Start + "key Q\nwait 0.5\nscreen\nkey Delete\nwait 1\nkey Escape\nkey Escape\nscreen\n");
 
@@ -146,7 +146,7 @@ public class MenuJobTests
     }
 
     [Fact]
-    public void J11_ProgressComesBackAfterARestart()
+    public void ProgressComesBackAfterARestart()
     {
         string data = NewDataPath();
         Play(FirstLevelPassed + "tap /UI/GAME/UISelectLevel/VoiceControl\nwait 1\n", data);

@@ -1,4 +1,4 @@
-// The no-power panel from a caller (J9), and the rules the menu jobs rest on: power recovery, the
+// The no-power panel from a caller, and the rules the menu jobs rest on: power recovery, the
 // sign-in streak, the unlock cost, the star reward order and the unlocked-level rounding.
 using System;
 using UnityEngine.UI;
@@ -8,7 +8,7 @@ using ZJFramework;
 public class MenuRuleTests
 {
     [Fact]
-    public void J9_TheNoPowerPanelShowsAVideoAdForPowerAndGoesBack()
+    public void TheNoPowerPanelShowsAVideoAdForPowerAndGoesBack()
     {
         Support.Boot();
         MineGameControl.Instance.ADIsFinish = false;

@@ -1,4 +1,4 @@
-// Jobs J12-J20: playing levels from the start program, as a returning player on level 3 (a plain
+// Play jobs: playing levels from the start program, as a returning player on level 3 (a plain
 // level) or level 2 (the mechanisms).
 using System.Globalization;
 using System.Linq;
@@ -16,7 +16,7 @@ public class PlayJobTests
     static string Level(int n) => Start + "tap /UI/GAME/BuyPanel/BackBtn\nwait 1\ntap " + string.Format(LevelItem, 1, n) + "\nwait 2\n";
 
     [Fact]
-    public void J12_ALevelLoadsWithItsHeroesControlsAndCountdown()
+    public void ALevelLoadsWithItsHeroesControlsAndCountdown()
     {
         string data = Returning();
         string output = Play(Level(3) + "screen\n", data);
@@ -31,7 +31,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J13_TheGuideTeachesStepByStepThenTheControlsWork()
+    public void TheGuideTeachesStepByStepThenTheControlsWork()
     {
         string output = Play(Start + "wait 0.5\ntap /UI/GAME/Guide/Mask\nwait 0.5\nscreen\ntap /UI/GAME/Guide/Mask\nwait 0.5\ntap /UI/GAME/Guide/Mask\nwait 1.5\n"
             + "hold " + Control + "ButtonRight\nwait 0.5\nrelease " + Control + "ButtonRight\nwait 0.5\nscreen\n");
@@ -47,7 +47,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J14_HeroesWalkJumpAndSwitchAndCountTheirDiamonds()
+    public void HeroesWalkJumpAndSwitchAndCountTheirDiamonds()
     {
         string screen = LastScreen(Play(Level(3) + FireToDoor + WaterToDoor + "screen\n", Returning()));
 
@@ -64,7 +64,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J15_TheFanPushesAHeroUpUntilTheIceHeroTurnsTheLever()
+    public void TheFanPushesAHeroUpUntilTheIceHeroTurnsTheLever()
     {
         string data = Returning();
         float[] atRest = Hero(LastScreen(Play(Level(2) + "hold " + Control + "ButtonRight\nwait 0.9\nscreen\n", data)), "PlayerFire");
@@ -77,7 +77,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J16_BothHeroesInTheirDoorsFinishTheLevelWithStarsAndRewards()
+    public void BothHeroesInTheirDoorsFinishTheLevelWithStarsAndRewards()
     {
         string data = Returning();
         string output = Play(Level(3) + FireToDoor + WaterToDoor + "wait 3.5\nscreen\n", data);
@@ -92,7 +92,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J17_ThePassPanelTriplesGoldForAnAdAndGoesOnToTheNextLevel()
+    public void ThePassPanelTriplesGoldForAnAdAndGoesOnToTheNextLevel()
     {
         string data = Returning();
         string output = Play(Level(3) + "wait 2\nkey Delete\nwait 3\ntap /UI/GAME/UIPass/PassPanel/WatchADBtn\nwait 2\n"
@@ -104,7 +104,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J17_AfterTheLastLevelThePassAllPanelShowsOnce()
+    public void AfterTheLastLevelThePassAllPanelShowsOnce()
     {
         string data = Returning();
         string toLast = "tap /UI/GAME/UISelectLevel/Arrow/RightArrow\nwait 1\ntap " + string.Format(LevelItem, 2, 1) + "\nwait 1\n"
@@ -119,7 +119,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J18_ATrapKillsAHeroWhomAnAdRevivesOnceThenTheDeadPanelOffersOneMore()
+    public void ATrapKillsAHeroWhomAnAdRevivesOnceThenTheDeadPanelOffersOneMore()
     {
         string data = Returning();
         string output = Play(Level(3) + FireToTrap + "screen\ntap /UI/GAME/UIDead/ADPanel/ButtonWatchAD\nwait 1\nscreen\n"
@@ -135,7 +135,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J19_PauseResumesRestartsSwitchesMusicAndGoesToTheMenu()
+    public void PauseResumesRestartsSwitchesMusicAndGoesToTheMenu()
     {
         string data = Returning();
         string output = Play(Level(3) + Pause + "screen\ntap /UI/GAME/UIPause/BtnMenu/ButtonMusic\nwait 1\ntap /UI/GAME/UIPause/ClosePanel\nwait 1\n"
@@ -150,7 +150,7 @@ public class PlayJobTests
     }
 
     [Fact]
-    public void J20_AfterThreeDefeatsStarsAndGoldSkipTheLevel()
+    public void AfterThreeDefeatsStarsAndGoldSkipTheLevel()
     {
         string data = Returning();
         string restart = Pause + "tap /UI/GAME/UIPause/BtnMenu/ButtonReStart\nwait 2\n";

@@ -1,4 +1,4 @@
-// Jobs J21, J22, J24 and J28 from the start program: local ads, the payment SDK's start,
+// SDK jobs from the start program: local ads, the payment SDK's start,
 // sharing and the game logs.
 using System.IO;
 using System.Text.Json;
@@ -10,7 +10,7 @@ public class SdkJobTests
     const string ToLevel3 = Start + "tap /UI/GAME/BuyPanel/BackBtn\nwait 1\ntap /UI/GAME/UISelectLevel/ScrollView/Viewport/Content/LevelPage(Clone)#1/LevelItem(Clone)#3\nwait 2\n";
 
     [Fact]
-    public void J21_APanelShowsALocalAdByWeightAndItsButtonOpensTheLink()
+    public void APanelShowsALocalAdByWeightAndItsButtonOpensTheLink()
     {
         string output = Play(ToLevel3 + "tap /UI/GAME/UIControl/ButtonStop\nwait 1\nscreen\ntap /UI/GAME/UIPause/ToolsObj(Clone)/GameObject/recommendBtn\n", Returning());
 
@@ -21,7 +21,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void J22_ThePaymentSdkStartsWithTheChannel()
+    public void ThePaymentSdkStartsWithTheChannel()
     {
         string output = Play("", null, "7");
 
@@ -30,7 +30,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void J24_TheShareButtonsShareAPictureOrTheGameWithTheShopRewardOnceADay()
+    public void TheShareButtonsShareAPictureOrTheGameWithTheShopRewardOnceADay()
     {
         string data = Returning();
         string output = Play(ToLevel3 + "key Delete\nwait 3\ntap /UI/GAME/UIPass/PassPanel/ShareBtn\nwait 1\n", data);
@@ -47,7 +47,7 @@ public class SdkJobTests
     }
 
     [Fact]
-    public void J28_EveryGameLogIsJson()
+    public void EveryGameLogIsJson()
     {
         string output = Play(FirstLevelPassed + "key Escape\nkey Escape\n");
 

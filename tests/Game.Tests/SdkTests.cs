@@ -1,5 +1,5 @@
-// J22's callbacks, J23, J25, J26 and J27 from a caller in the booted game, and the rules of the
-// SDK, the account and the map.
+// The payment callbacks, HSSdk, the account screen, the back action and the map from a caller in
+// the booted game, and the rules of the SDK, the account and the map.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,7 +12,7 @@ using Xunit;
 public class SdkTests
 {
     [Fact]
-    public void J22_ThePaymentCallbacksPayTheChosenProductNoAdsEndsInterstitialsAndRestoreAsksTheStore()
+    public void ThePaymentCallbacksPayTheChosenProductNoAdsEndsInterstitialsAndRestoreAsksTheStore()
     {
         Support.Boot();
         var shop = (UIBuyPanel)UIManager.Instance.OpenView("BuyPanel");
@@ -39,7 +39,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void J23_HSSdkRunsOnTheDefaultPlatformAndChecksTheLoginToken()
+    public void HSSdkRunsOnTheDefaultPlatformAndChecksTheLoginToken()
     {
         string log = Support.Captured(() =>
         {
@@ -68,7 +68,7 @@ public class SdkTests
     const string Phone = Head + "login/bg/login_phone/";
 
     [Fact]
-    public void J25_TheAccountScreenLogsInAsTouristBindsAPhoneByCodeAndChangesAccount()
+    public void TheAccountScreenLogsInAsTouristBindsAPhoneByCodeAndChangesAccount()
     {
         Support.Boot();
         LoginManager.Instance.CurUser = null;
@@ -149,7 +149,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void J26_TheBackActionClosesTheTopScreenSkippingClosedAndKeptOnes()
+    public void TheBackActionClosesTheTopScreenSkippingClosedAndKeptOnes()
     {
         Support.Boot();
         var tips = Fresh("UITipsPanel");
@@ -177,7 +177,7 @@ public class SdkTests
     }
 
     [Fact]
-    public void J27_MapManagerReadsTheTiledMapFileRowByRow()
+    public void MapManagerReadsTheTiledMapFileRowByRow()
     {
         Assert.True(MapManager.Instance.Init());
         Map ground = MapManager.Instance.GetMap(0);
