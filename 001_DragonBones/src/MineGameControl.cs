@@ -373,7 +373,7 @@ public class MineGameControl : MonoBehaviour
         for (int i = transform.childCount - 1; i >= 0; i--)
         {
             GameObject go = transform.GetChild(i).gameObject;
-            if (go.activeSelf == true && GameTools != null)
+            if (go.activeSelf && GameTools != null)
             {
                 if (!go.name.Contains("StartBg") && !go.name.Contains("Control") && !go.name.Contains("Img"))
                 {

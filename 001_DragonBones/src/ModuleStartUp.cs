@@ -9,23 +9,23 @@ public class ModuleStartUp
     //创建窗体的方式
     static Dictionary<string, UIData> allUIData = new Dictionary<string, UIData>()
     {
-        { UIName.SelectLevel, new UIData(UIName.SelectLevel,string.Empty,"GAME")},
-        { UIName.UIControl, new UIData(UIName.UIControl,string.Empty,"GAME")},
-        { UIName.UIPass, new UIData(UIName.UIPass,string.Empty,"GAME")},
+        { UIName.SelectLevel, new UIData(UIName.SelectLevel,string.Empty,UILayer.GAME)},
+        { UIName.UIControl, new UIData(UIName.UIControl,string.Empty,UILayer.GAME)},
+        { UIName.UIPass, new UIData(UIName.UIPass,string.Empty,UILayer.GAME)},
 
-        { UIName.UIDead, new UIData(UIName.UIDead,string.Empty,"GAME")},
-        { UIName.UIPause, new UIData(UIName.UIPause,string.Empty,"GAME")},
-        { UIName.UIStart, new UIData(UIName.UIStart,string.Empty,"GAME")},
+        { UIName.UIDead, new UIData(UIName.UIDead,string.Empty,UILayer.GAME)},
+        { UIName.UIPause, new UIData(UIName.UIPause,string.Empty,UILayer.GAME)},
+        { UIName.UIStart, new UIData(UIName.UIStart,string.Empty,UILayer.GAME)},
 
-        { UIName.GuideBg, new UIData(UIName.GuideBg,string.Empty,"GAME")},
-        { UIName.UINoPower, new UIData(UIName.UINoPower,string.Empty,"GAME")},
-        { UIName.UIBuyPanel, new UIData(UIName.UIBuyPanel,string.Empty,"GAME")},
-        { UIName.UIPledgePanel, new UIData(UIName.UIPledgePanel,string.Empty,"GAME")},
-        { UIName.UIPassAllLevelPanel, new UIData(UIName.UIPassAllLevelPanel,string.Empty,"GAME")},
-        { UIName.UIUnlockLevelPanel, new UIData(UIName.UIUnlockLevelPanel,string.Empty,"GAME")},
-        { UIName.StartRewardsPanel, new UIData(UIName.StartRewardsPanel,string.Empty,"GAME")},
-        { UIName.UITipsPanel, new UIData(UIName.UITipsPanel,string.Empty,"GAME")},
-        { UIName.TopleftHead, new UIData(UIName.TopleftHead,string.Empty,"SDK")}
+        { UIName.GuideBg, new UIData(UIName.GuideBg,string.Empty,UILayer.GAME)},
+        { UIName.UINoPower, new UIData(UIName.UINoPower,string.Empty,UILayer.GAME)},
+        { UIName.UIBuyPanel, new UIData(UIName.UIBuyPanel,string.Empty,UILayer.GAME)},
+        { UIName.UIPledgePanel, new UIData(UIName.UIPledgePanel,string.Empty,UILayer.GAME)},
+        { UIName.UIPassAllLevelPanel, new UIData(UIName.UIPassAllLevelPanel,string.Empty,UILayer.GAME)},
+        { UIName.UIUnlockLevelPanel, new UIData(UIName.UIUnlockLevelPanel,string.Empty,UILayer.GAME)},
+        { UIName.StartRewardsPanel, new UIData(UIName.StartRewardsPanel,string.Empty,UILayer.GAME)},
+        { UIName.UITipsPanel, new UIData(UIName.UITipsPanel,string.Empty,UILayer.GAME)},
+        { UIName.TopleftHead, new UIData(UIName.TopleftHead,string.Empty,UILayer.SDK)}
     };
 
     //创建窗体时候的方法

@@ -738,7 +738,7 @@ public class UIBuyPanel : ViewBase
             var btn = payText.transform.parent.GetComponent<Button>();
             btn.enabled = false;
             UIUtil.SetAlpha(btn.GetComponent<Image>(), 0);
-            var logo = payText.transform.parent.transform.Find("Logo").gameObject;
+            var logo = payText.transform.parent.Find("Logo").gameObject;
             logo.SetActive(false);
             shareBtn.enabled = false;
             payText.font = Font.CreateDynamicFontFromOSFont("Arial", 35);

@@ -162,7 +162,7 @@ public class UIManager
             for (int i = sdkUI.transform.childCount - 1; i >= 0; i--)
             {
                 sName = sdkUI.transform.GetChild(i).name;
-                if (sName == "toplefthead")
+                if (sName == UIName.TopleftHead)
                 {
                     TopLeftHeadScript tls = (GetView(sName) as TopleftHeadView).script;
                     if (tls.GetLoginMode() != 0)
